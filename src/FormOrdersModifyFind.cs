@@ -750,6 +750,11 @@ namespace seltanix
             myReport.Load(fileStr);
             myReport.Design();
         }
+        //打印当前预订订单
+        private void tsPrint_Click(object sender, EventArgs e)
+        {
+            PrintOrder.PrintCurrentOrder(Application.StartupPath + "\\PrintData" + "\\" + "YDStyle.mrt", dgMain, dgDetail);
+        }
         #endregion
 
 

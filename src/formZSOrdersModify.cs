@@ -987,10 +987,10 @@ namespace seltanix
 				GetAmountAndQutity();
                 CountTotal();
                 groupBox1.Text = "【" + dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[0].Value.ToString() + "】订单明细,共有" + dgDetail.Rows.Count + "条明细记录！";
-                DataEdit de = new DataEdit();
+                DataEdit deOrder = new DataEdit();
                 int temprowsindex = dgMain.CurrentCell.RowIndex;
-                de.StrSQL = "Update YDOrders set TotalQutity=" + Convert.ToDecimal(dgMain.Rows[temprowsindex].Cells[2].Value.ToString()) + ",TotalAmount=" + Convert.ToDecimal(dgMain.Rows[temprowsindex].Cells[3].Value.ToString()) + ",TotalAmountPF=" + Convert.ToDecimal(dgMain.Rows[temprowsindex].Cells[4].Value.ToString()) + " where YDOrdersID='" + SqlText(dgMain.Rows[temprowsindex].Cells[0].Value.ToString()) + "'";
-                de.AddOrModifyOrDelete(true);
+                deOrder.StrSQL = "Update YDOrders set TotalQutity=" + Convert.ToDecimal(dgMain.Rows[temprowsindex].Cells[2].Value.ToString()) + ",TotalAmount=" + Convert.ToDecimal(dgMain.Rows[temprowsindex].Cells[3].Value.ToString()) + ",TotalAmountPF=" + Convert.ToDecimal(dgMain.Rows[temprowsindex].Cells[4].Value.ToString()) + " where YDOrdersID='" + SqlText(dgMain.Rows[temprowsindex].Cells[0].Value.ToString()) + "'";
+                deOrder.AddOrModifyOrDelete(true);
 			}
             else
             {
@@ -1508,6 +1508,12 @@ namespace seltanix
             Stimulsoft.Report.StiReport stiReport = new Stimulsoft.Report.StiReport();
             stiReport.Load(report);
             stiReport.Design();
+        }
+
+        //打印当前正式订单
+        private void tsPrint_Click(object sender, EventArgs e)
+        {
+            PrintOrder.PrintCurrentOrder(Application.StartupPath + @"\PrintData\ZSStyle.mrt", dgMain, dgDetail);
         }
 
         /// <summary>

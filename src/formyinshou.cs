@@ -461,6 +461,12 @@ namespace seltanix
             MessageBox.Show("收款完毕，谢谢使用本软件！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
+        //打印当前应收订单
+        private void tsPrint_Click(object sender, EventArgs e)
+        {
+            PrintOrder.PrintCurrentOrder(Application.StartupPath + @"\PrintData\ZSStyle.mrt", this.dgMain, this.dgDetail);
+        }
+
         private void tsClose_Click(object sender, EventArgs e)
         {
             this.Close();
