@@ -59,6 +59,25 @@ namespace seltanix
             AddOrModifyOrDelete(false);
         }
 
+        /// <summary>
+        /// 从数据源删除绑定表格的当前行，当前行移到下一行（Mono 中 Rows.RemoveAt 不删除数据源中的行，
+        /// 删除当前行时还会对已删除的行触发 CellEnter）
+        /// </summary>
+        public static void RemoveCurrentRow(DataGridView dg)
+        {
+            int index = dg.CurrentCell.RowIndex;
+            dg.CurrentCell = null;
+            dg.BindingContext[dg.DataSource].RemoveAt(index);
+            foreach (DataGridViewColumn col in dg.Columns)
+            {
+                if (col.Visible && dg.Rows.Count > 0)
+                {
+                    dg.CurrentCell = dg.Rows[Math.Min(index, dg.Rows.Count - 1)].Cells[col.Index];
+                    break;
+                }
+            }
+        }
+
         //列宽文件，每行：表格名|宽1,宽2,...
         private static string ColWidthFile
         {

@@ -169,7 +169,7 @@ namespace seltanix
                 OrdersNumber = dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[0].Value.ToString();
 
                 SqlConnection cnn = new SqlConnection();
-                cnn.ConnectionString = Settings.Default.mySQLConnString;
+                cnn.ConnectionString = SQLConnString.MyConnString();
                 SqlDataAdapter da = new SqlDataAdapter("select YDOrdersID, YDDetail.ProductID,ProductName,ProductUnit,ProductAmount,YDDetail.ProductPrice,ProductTotal,YDDetail.ProductPricePF,ProductTotalPF from ProductShuCai,YDDetail where ProductShuCai.ProductID=YDDetail.ProductID and  YDOrdersID=@YDOrdersID", cnn);
                 da.SelectCommand.Parameters.AddWithValue("@YDOrdersID", OrdersNumber);
 
@@ -520,7 +520,7 @@ namespace seltanix
 
                 // The grid row is removed only after the commit, so an order that failed to
                 // convert stays listed.
-                dgMain.Rows.RemoveAt(dgMain.CurrentCell.RowIndex);
+                DataEdit.RemoveCurrentRow(dgMain);
 
                 CountTotal();
             }
@@ -660,7 +660,7 @@ namespace seltanix
                     mycmd.AddOrModifyOrDelete(true);
                     mycmd.StrSQL = "delete from YDOrders where YDOrdersID='" + SqlLiteral(SalesNumber) + "'";
                     mycmd.AddOrModifyOrDelete(true);
-                    dgMain.Rows.RemoveAt(dgMain.CurrentCell.RowIndex);
+                    DataEdit.RemoveCurrentRow(dgMain);
                     CountTotal();
 
                     if (dgMain.Rows.Count == 0)
@@ -730,7 +730,7 @@ namespace seltanix
                     mycmd.AddOrModifyOrDelete(true);
                     // The line is removed from the database first, and then the header totals are
                     // recalculated and saved through tsSave_Click.
-                    dgDetail.Rows.RemoveAt(dgDetail.CurrentCell.RowIndex);
+                    DataEdit.RemoveCurrentRow(dgDetail);
                     GetAmountAndQutity();
                     CountTotal();
                     tsSave_Click(null, null);

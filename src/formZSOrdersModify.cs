@@ -1202,7 +1202,7 @@ namespace seltanix
 				
                     // Removing the row moves dgMain's current cell, and the next call in the "all"
                     // loop resets it to row 0.
-                    dgMain.Rows.RemoveAt(dgMain.CurrentCell.RowIndex);
+                    DataEdit.RemoveCurrentRow(dgMain);
 
                     this.CountTotal();
                 }
@@ -1212,7 +1212,7 @@ namespace seltanix
                     de.StrSQL = "Update YDOrders set ChuLiState=1 where YDOrdersID='" + SqlText(ydordersid) + "'";
                     de.AddOrModifyOrDelete(true);
 
-                    dgMain.Rows.RemoveAt(dgMain.CurrentCell.RowIndex);
+                    DataEdit.RemoveCurrentRow(dgMain);
 
                     this.CountTotal();
                 }
@@ -1351,7 +1351,7 @@ namespace seltanix
 
                             tran.Commit();
 
-                            dgMain.Rows.RemoveAt(dgMain.CurrentCell.RowIndex);
+                            DataEdit.RemoveCurrentRow(dgMain);
 
                             this.CountTotal();
                         }
@@ -1488,7 +1488,7 @@ namespace seltanix
                     de.StrSQL = "delete from YDDetail where YDOrdersID='" + SqlText(sqlordersid) + "' and ProductID=" + Convert.ToInt32(dgDetail.Rows[dgDetail.CurrentCell.RowIndex].Cells[1].Value.ToString());
                     de.AddOrModifyOrDelete(true);
 
-                    dgDetail.Rows.RemoveAt(dgDetail.CurrentCell.RowIndex);
+                    DataEdit.RemoveCurrentRow(dgDetail);
 
                     this.GetAmountAndQutity();
 

@@ -131,7 +131,7 @@ namespace seltanix
                 transaction.Commit();
                 // The row is dropped from the grid only after a successful commit. On failure the
                 // row stays and the catch block reports the error.
-                this.dgMain.Rows.RemoveAt(this.dgMain.CurrentCell.RowIndex);
+                DataEdit.RemoveCurrentRow(this.dgMain);
             }
             catch (Exception exception)
             {

@@ -105,7 +105,8 @@ namespace seltanix.Tests
 
         static TestServer()
         {
-            //在程序第一次读取配置之前，用程序自己的方法把连接字符串指向本次测试的端口
+            AppDomain.CurrentDomain.DomainUnload += delegate { Stop(); };
+            AppDomain.CurrentDomain.ProcessExit += delegate { Stop(); };
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
             Port = ((IPEndPoint)l.LocalEndpoint).Port;
@@ -113,9 +114,13 @@ namespace seltanix.Tests
             string config = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
             //xunit 的构建给配置文件加了 utf-8 声明，Mono 读不了这样声明的 UTF-16 文件：去掉声明
             File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), @"^<\?xml[^>]*>\s*", ""));
-            SQLConnString.ChangeFileConnString(config, ServerName);
-            AppDomain.CurrentDomain.DomainUnload += delegate { Stop(); };
-            AppDomain.CurrentDomain.ProcessExit += delegate { Stop(); };
+            StartEmpty();
+            //用程序自己的服务器设置对话框把连接字符串指向本次测试的服务器
+            using (ConfigConn cc = new ConfigConn())
+            {
+                Ui.Get<ComboBox>(cc, "comServerName").Text = ServerName;
+                Ui.Call(cc, "btnOK_Click");
+            }
         }
 
         public static SqlCommand Command(string sql, object[] args)

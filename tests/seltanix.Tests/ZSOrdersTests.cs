@@ -37,7 +37,9 @@ namespace seltanix.Tests
                 Assert.Equal(3m, Convert.ToDecimal(dgDetail.Rows[0].Cells[5].Value));
                 C1FlexGrid grid = Ui.Get<C1FlexGrid>(f, "c1Fg");
                 Assert.Equal(3, grid.Rows.Count);
-                Assert.Contains("预订合计:", Ui.Get<GroupBox>(f, "groupBox2").Text);
+                Ui.Call(f, "dgDetail_CellEnter", dgDetail, new DataGridViewCellEventArgs(1, 0));
+                Assert.Equal("产品预订实订数量【预订合计:5.00】", Ui.Get<GroupBox>(f, "groupBox2").Text);
+                Assert.True(grid.Rows[1].Selected);
 
                 Assert.Equal("处理完毕，谢谢使用本软件！", Ui.Answering(() => Ui.Call(f, "tsChangeCS_Click")).Last());
 
@@ -91,10 +93,11 @@ namespace seltanix.Tests
 
         static void SaveAs(Form f, string handler, string file)
         {
+            SaveFileDialog dialog = (SaveFileDialog)Ui.Field(f, "saveFileDialog1");
             Ui.Answering(() => Ui.Call(f, handler), d =>
             {
-                ((SaveFileDialog)Ui.Field(f, "saveFileDialog1")).FileName = file;
-                d.DialogResult = DialogResult.OK;
+                Ui.Get<ComboBox>(dialog, "fileNameComboBox").Text = file;
+                Ui.Get<Button>(dialog, "openSaveButton").PerformClick();
             });
         }
 
