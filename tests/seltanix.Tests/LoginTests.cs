@@ -79,6 +79,7 @@ namespace seltanix.Tests
                 Assert.Equal(TestServer.ServerName, SQLConnString.GetServerIP(testconn));
                 Assert.Equal(TestServer.ServerName, SQLConnString.GetServerIP(appConfig));
                 Assert.StartsWith("Data Source=" + TestServer.ServerName + ";", SQLConnString.MyConnString());
+                Properties.Settings.Default.Reload();
                 Assert.True(Properties.Settings.Default.ConfigServerBool);
                 Assert.True(cc.IsDisposed || !cc.Visible);
             });

@@ -137,6 +137,9 @@ namespace seltanix.Tests
                 Assert.Contains("YD20261201080000", Ui.CellTexts(preview));
                 Assert.Contains("白菜", Ui.CellTexts(preview));
                 Assert.DoesNotContain("YD20261201090000", Ui.CellTexts(preview));
+                string designer = null;
+                Ui.Answering(() => Ui.Call(f, "tsReports_Click"), d => { designer = d.Text; d.Close(); });
+                Assert.Contains("预订登记表", designer);
 
                 //回答“否”不删除
                 Ui.Answering(() => Ui.Call(f, "删除ToolStripMenuItem_Click"), null, DialogResult.No);
