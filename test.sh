@@ -3,4 +3,5 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all NTLM_USER_FILE="$PWD/stubs/ntlm_user_file"
-xvfb-run -a dotnet test seltanix.slnx
+dotnet build seltanix.slnx
+xvfb-run -a dotnet test seltanix.slnx --no-build
