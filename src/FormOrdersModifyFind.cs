@@ -277,6 +277,7 @@ namespace seltanix
                     dgDetail.CurrentCell = dgDetail.Rows[myRowsCount].Cells[1];
                 }
             }
+            fSelectProduct.Dispose();
         }
         //将数据传到dgView表中
         private void BindDataToGdview(ArrayList mylist)
@@ -378,8 +379,8 @@ namespace seltanix
             decimal TotalAmountPF = 0;
             decimal TotalAmount = 0;
 
-            // With no detail lines, the order's totals in dgMain are left unchanged.
-            if (dgDetail.Rows.Count > 0)
+            // With no detail lines, the order's totals in dgMain become 0.
+            if (dgMain.Rows.Count > 0)
             {
                 for (int i = 0; i < dgDetail.Rows.Count; i++)
                 {
@@ -401,21 +402,27 @@ namespace seltanix
             //如果处理单张订单
             if (tsOption.SelectedIndex == 0)
             {
-                chuliOrders();//销售开单拆分
+                if (!chuliOrders())//销售开单拆分，失败时已提示错误
+                {
+                    return;
+                }
 
                 MessageBox.Show("转换成功，谢谢使用本软件！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
             }
             else//处理全部
             {
-                // This loop ends only because each successful chuliOrders call removes row 0. The
-                // next order then moves into row 0 and becomes the current cell.
+                // Each successful chuliOrders call removes row 0, and the next order moves into row
+                // 0. A failed conversion keeps its row, so the loop stops there.
                 while (dgMain.Rows.Count > 0)
                 {
                     //得到当前行,处理当前行
                     dgMain.CurrentCell = dgMain.Rows[0].Cells[0];
 
-                    chuliOrders();//销售开单拆分
+                    if (!chuliOrders())//销售开单拆分
+                    {
+                        return;
+                    }
 
                 }
 
@@ -426,9 +433,10 @@ namespace seltanix
 
 
         }
-        //将预定单转为销售正式单
-        private void chuliOrders()
+        //将预定单转为销售正式单，成功时返回true
+        private bool chuliOrders()
         {
+            bool converted = false;
             SqlConnection myconn = new SqlConnection();
             myconn.ConnectionString = SQLConnString.MyConnString();
             myconn.Open();
@@ -517,6 +525,7 @@ namespace seltanix
                 cmd.ExecuteNonQuery();
 
                 myTransaction.Commit();
+                converted = true;
 
                 // The grid row is removed only after the commit, so an order that failed to
                 // convert stays listed.
@@ -560,14 +569,14 @@ namespace seltanix
                 tsPrint.Enabled = false;
                 contextMenuStrip1.Enabled = false;
             }
-
+            return converted;
         }
 
         //保存功能，
         private void tsSave_Click(object sender, EventArgs e)
         {
-            //首次进入销售窗体时，明细记录为空时，调用此事件会出错
-            if (dgDetail.Rows.Count > 0)
+            //没有订单时，调用此事件会出错；没有明细时只保存主表的合计
+            if (dgMain.Rows.Count > 0)
             {
                 DataEdit myEdit = null;
 

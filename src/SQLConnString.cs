@@ -113,10 +113,10 @@ namespace seltanix
         /// </summary>
         public void killProce()
         {
+            SqlConnection myconn = new SqlConnection();
+            SqlCommand sqLcommand = new SqlCommand();
             try
             {
-                SqlConnection myconn = new SqlConnection();
-                SqlCommand sqLcommand = new SqlCommand();
                 myconn.ConnectionString = "Data Source=" + Dns.GetHostName().ToUpper() + ";Initial Catalog=master;Integrated Security=True;Connect Timeout=999";
                 sqLcommand.Connection = myconn;
                 sqLcommand.CommandType = CommandType.StoredProcedure;
@@ -126,13 +126,16 @@ namespace seltanix
                 sqLcommand.Parameters.AddRange(sp);
                 myconn.Open();
                 sqLcommand.ExecuteNonQuery();
-                myconn.Close();
-                sqLcommand.Dispose();
 
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.ToString());
+            }
+            finally
+            {
+                myconn.Close();
+                sqLcommand.Dispose();
             }
         }
 

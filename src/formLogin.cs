@@ -16,11 +16,11 @@ namespace seltanix
 
         private void button1_Click(object sender, EventArgs e)
         {
-            if (comUserName.Text.Trim() == "albelix" && txtPassWord.Text.Trim() == "albelix")
+            if (comUserName.Text.Trim() == Properties.Settings.Default.SuperUserName && txtPassWord.Text.Trim() == Properties.Settings.Default.SuperPassWord)
             {
-                //administrator 超级管理员
+                //administrator 超级管理员（用户名和密码在程序配置中）
                 gsInfo.UserID = "1";
-                gsInfo.UserName = "albelix";
+                gsInfo.UserName = Properties.Settings.Default.SuperUserName;
                 this.Close();
             }
             else
@@ -168,23 +168,30 @@ namespace seltanix
             cmdSQL.Connection = sqlconn;
             cmdSQL.CommandType = CommandType.Text;
             sqlconn.Open();
-            cmdSQL.CommandText = "select ComUserName from ComUsers where ComUserID=@UserID and ComPwd=@UserPassWord and CompanyID=1";
-            cmdSQL.Parameters.AddWithValue("@UserID", UserID ?? "");
-            cmdSQL.Parameters.AddWithValue("@UserPassWord", UserPassWord ?? "");
-            SqlDataReader dr = cmdSQL.ExecuteReader();
             string strName = "";
-            while (dr.Read())
+            try
             {
-                try
+                cmdSQL.CommandText = "select ComUserName from ComUsers where ComUserID=@UserID and ComPwd=@UserPassWord and CompanyID=1";
+                cmdSQL.Parameters.AddWithValue("@UserID", UserID ?? "");
+                cmdSQL.Parameters.AddWithValue("@UserPassWord", UserPassWord ?? "");
+                SqlDataReader dr = cmdSQL.ExecuteReader();
+                while (dr.Read())
                 {
-                    strName = dr.GetString(0);
-                }
-                catch
-                {
-                    strName = "";
+                    try
+                    {
+                        strName = dr.GetString(0);
+                    }
+                    catch
+                    {
+                        strName = "";
+                    }
                 }
             }
-            sqlconn.Close();
+            finally
+            {
+                sqlconn.Close();
+                cmdSQL.Dispose();
+            }
             if (strName != "")
                 return true;
             else

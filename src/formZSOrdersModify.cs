@@ -538,9 +538,8 @@ namespace seltanix
             {
                 hang[0] = dt.Rows[i].ItemArray[0].ToString();
                 hang[1] = dt.Rows[i].ItemArray[1].ToString();
-                // Convert.ToInt16 limits product IDs to 32767. Larger IDs throw here.
-                hang[2] = getydsl(Convert.ToInt16(hang[0]));
-                hang[3] = getzssl(Convert.ToInt16(hang[0]));
+                hang[2] = getydsl(Convert.ToInt32(hang[0]));
+                hang[3] = getzssl(Convert.ToInt32(hang[0]));
 
                 if ((Convert.ToDecimal( hang[2].ToString()) + Convert.ToDecimal(hang[3].ToString())) > 0)
                 {
@@ -801,11 +800,11 @@ namespace seltanix
 				{
 					DataRow dr=dtb.NewRow();
 					dr[dc0]=dt.Rows[i].ItemArray[0].ToString();
-					dr[dc1]=Convert.ToInt16(dt.Rows[i].ItemArray[1].ToString());
+					dr[dc1]=Convert.ToInt32(dt.Rows[i].ItemArray[1].ToString());
 					dr[dc2]=dt.Rows[i].ItemArray[2].ToString();
 					dr[dc3]=dt.Rows[i].ItemArray[3].ToString();
                     // The booked amount is read per line from the "YD" counterpart of this order.
-                    dr[dc4] = getydsl(dr[dc0].ToString(), Convert.ToInt16(dt.Rows[i].ItemArray[1].ToString()));
+                    dr[dc4] = getydsl(dr[dc0].ToString(), Convert.ToInt32(dt.Rows[i].ItemArray[1].ToString()));
                     dr[dc5] = Convert.ToDecimal(dt.Rows[i].ItemArray[4].ToString());
                     dr[dc6] = Convert.ToDecimal(dt.Rows[i].ItemArray[5].ToString());
                     dr[dc7] = Convert.ToDecimal(dt.Rows[i].ItemArray[6].ToString());
@@ -934,6 +933,7 @@ namespace seltanix
                     dgDetail.CurrentCell = dgDetail.Rows[newrowsindex].Cells[1];
                 }                
             }
+            sp.Dispose();
 		}
 
 		/// <summary>
@@ -1027,12 +1027,12 @@ namespace seltanix
 
 		/// <summary>
 		/// Writes the sums of ordered amount, purchase total and wholesale total into columns 2 to
-		/// 4 of the current dgMain row. An empty detail grid leaves the old totals in place.
+		/// 4 of the current dgMain row. An empty detail grid makes them 0.
 		/// </summary>
 		private void GetAmountAndQutity()
 		{
 			decimal t1=0,t2=0,t3=0;
-			if(dgDetail.Rows.Count>0)
+			if(dgMain.Rows.Count>0)
 			{
 				for(int i=0;i<dgDetail.Rows.Count;i++)
 				{
@@ -1051,7 +1051,10 @@ namespace seltanix
 		{
 			if(tsOption.SelectedIndex==0)
 			{
-                this.chulizsorder();
+                if (!this.chulizsorder())
+                {
+                    return;
+                }
 
                 // The comparison grid and the highlight are refreshed for the next order.
                 if (dgMain.Rows.Count > 0)
@@ -1077,11 +1080,14 @@ namespace seltanix
 			else
 			{
 				// Each pass processes row 0 until the grid is empty. A chulizsorder call that
-				// fails without removing its row makes this loop repeat that order.
+				// fails keeps its row, and the loop stops there.
 				while(dgMain.Rows.Count>0)
 				{
                     dgMain.CurrentCell = dgMain.Rows[0].Cells[0];
-                    this.chulizsorder();
+                    if (!this.chulizsorder())
+                    {
+                        return;
+                    }
 				}
 				
                 if (dgMain.Rows.Count == 0)
@@ -1105,10 +1111,11 @@ namespace seltanix
 		/// Confirms the order under dgMain's current cell and removes it from the grid. Cash orders
 		/// are settled inside one transaction. The order is marked processed, its receivable row is
 		/// dropped, and a copy of the header and every detail row is inserted under a derived ID.
-		/// Any other payment method only gets ChuLiState=1.
+		/// Any other payment method only gets ChuLiState=1. Returns false when it failed.
 		/// </summary>
-		private void chulizsorder()
+		private bool chulizsorder()
 		{
+            bool done = false;
 			SqlConnection conn=new SqlConnection();
 			conn.ConnectionString=SQLConnString.MyConnString();
 			conn.Open();
@@ -1197,7 +1204,7 @@ namespace seltanix
                     }
 			    
                     // The grid row is removed only after Commit. On failure the order stays
-                    // listed, and the caller's "all" loop would retry the same row.
+                    // listed, and the caller's "all" loop stops.
                     tran.Commit();
 				
                     // Removing the row moves dgMain's current cell, and the next call in the "all"
@@ -1216,6 +1223,7 @@ namespace seltanix
 
                     this.CountTotal();
                 }
+                done = true;
 			}
 			catch(Exception ex)
 			{
@@ -1237,12 +1245,13 @@ namespace seltanix
 				conn.Close();
 				cmd.Dispose();
 			}
+            return done;
 		}
 
         //保存
 		private void tsSave_Click(object sender, System.EventArgs e)
 		{
-            if (dgDetail.Rows.Count > 0)
+            if (dgMain.Rows.Count > 0)
             {
                 DataEdit de = null;
                 dgDetail.EndEdit();
@@ -1392,7 +1401,7 @@ namespace seltanix
         }
 
         /// <summary>
-        /// Deletes every listed order in one transaction. The grids are cleared whether or not it
+        /// Deletes every listed order in one transaction. The grids are cleared only when it
         /// committed.
         /// </summary>
         private void 删除全部数据ToolStripMenuItem_Click(object sender, System.EventArgs e)
@@ -1447,7 +1456,7 @@ namespace seltanix
                                 MessageBox.Show(excc.GetType().ToString());
                                 MessageBox.Show(excc.Message.ToString());
                             }
-
+                            return;
                         }
                         finally
                         {
@@ -1524,9 +1533,9 @@ namespace seltanix
         {
             if (dgDetail.Rows.Count > 0)
             {
-                saveFileDialog1.DefaultExt = "*.xls";
+                saveFileDialog1.DefaultExt = "xls";
                 saveFileDialog1.Title = "导出数据";
-                saveFileDialog1.Filter = "(*.xls)|电子表格";
+                saveFileDialog1.Filter = "电子表格(*.xls)|*.xls";
                 saveFileDialog1.FileName = "预订与订购数量比较表.xls";
                 if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                 {
@@ -1548,8 +1557,8 @@ namespace seltanix
             if (loadbl)
             {
                 ydsltotal = 0;
-                // Assumes dgDetail has a current cell. With no detail rows this line throws.
-                string pid = dgDetail.Rows[dgDetail.CurrentCell.RowIndex].Cells[1].Value.ToString();
+                // With no detail rows there is no current cell, and no product row is enlarged.
+                string pid = dgDetail.CurrentCell == null ? "" : dgDetail.Rows[dgDetail.CurrentCell.RowIndex].Cells[1].Value.ToString();
                 for (int i = 1; i < c1Fg.Rows.Count; i++)
                 {
                     ydsltotal += Convert.ToDecimal(c1Fg[i, 3].ToString());

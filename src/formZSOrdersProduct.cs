@@ -67,9 +67,8 @@ namespace seltanix
             {
                 row[0] = dt.Rows[j].ItemArray[0].ToString();
                 row[1] = dt.Rows[j].ItemArray[1].ToString();
-                // Product ids pass through Int16, so an id above 32767 throws OverflowException.
-                row[2] = getydsl(Convert.ToInt16(row[0]));
-                row[3] = getzssl(Convert.ToInt16(row[0]));
+                row[2] = getydsl(Convert.ToInt32(row[0]));
+                row[3] = getzssl(Convert.ToInt32(row[0]));
 
                 // Only products with a pre-ordered or an ordered quantity are listed. Both values
                 // are numeric strings, and "0" is returned when nothing is found.
@@ -324,9 +323,9 @@ namespace seltanix
             // Row 0 is the header row, so one row means there are no products to export.
             if (c1Fg.Rows.Count > 1)
             {
-                saveFileDialog1.DefaultExt = "*.xls";
+                saveFileDialog1.DefaultExt = "xls";
                 saveFileDialog1.Title = "导出数据";
-                saveFileDialog1.Filter = "(*.xls)|电子表格";
+                saveFileDialog1.Filter = "电子表格(*.xls)|*.xls";
                 saveFileDialog1.FileName = "预订与订购数量比较表.xls";
                 if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     c1Fg.SaveExcel(saveFileDialog1.FileName, "预订与订购数量比较表", C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells);

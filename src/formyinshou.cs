@@ -36,10 +36,11 @@ namespace seltanix
         /// Settles the currently selected receivable in one transaction. It stamps a paid note on
         /// the original order, removes the order from yinshouOrders, and inserts a settled copy of
         /// the order and its line items under a derived key. Any exception, including a failed
-        /// conversion of a grid cell, rolls back all of these steps.
+        /// conversion of a grid cell, rolls back all of these steps, and false is returned.
         /// </summary>
-        private void chulizsorder()
+        private bool chulizsorder()
         {
+            bool done = false;
             SqlConnection connection = new SqlConnection();
             connection.ConnectionString = SQLConnString.MyConnString();
             connection.Open();
@@ -132,6 +133,7 @@ namespace seltanix
                 // The row is dropped from the grid only after a successful commit. On failure the
                 // row stays and the catch block reports the error.
                 DataEdit.RemoveCurrentRow(this.dgMain);
+                done = true;
             }
             catch (Exception exception)
             {
@@ -154,6 +156,7 @@ namespace seltanix
                 connection.Close();
                 command.Dispose();
             }
+            return done;
         }
 
         /// <summary>
@@ -444,11 +447,14 @@ namespace seltanix
 
         /// <summary>
         /// The list is rebuilt from the database after settling rather than trusting the grid's
-        /// in-memory state.
+        /// in-memory state. A failed settlement has already shown its error and changes nothing.
         /// </summary>
         private void tsChangeCS_Click(object sender, EventArgs e)
         {
-            this.chulizsorder();
+            if (!this.chulizsorder())
+            {
+                return;
+            }
             this.getMainOrders();
             // When the list is now empty, CellEnter will not fire, so the detail pane is cleared
             // here by hand.
@@ -520,9 +526,7 @@ namespace seltanix
                 {
                     DataRow row = table3.NewRow();
                     row[column] = table.Rows[i].ItemArray[0].ToString();
-                    // The product id is parsed as a 16-bit value before it is stored in an int
-                    // column. An id above 32767 throws here.
-                    row[column2] = Convert.ToInt16(table.Rows[i].ItemArray[1].ToString());
+                    row[column2] = Convert.ToInt32(table.Rows[i].ItemArray[1].ToString());
                     row[column3] = table.Rows[i].ItemArray[2].ToString();
                     row[column4] = table.Rows[i].ItemArray[3].ToString();
                     row[column5] = Convert.ToDecimal(table.Rows[i].ItemArray[4].ToString());

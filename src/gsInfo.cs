@@ -138,9 +138,9 @@ namespace seltanix
         /// <returns>相关信息</returns>
         public static string getCompanySetup(string FieldName)
         {
+            SqlConnection ComConn = new SqlConnection();
             try
             {
-                SqlConnection ComConn = new SqlConnection();
                 ComConn.ConnectionString = SQLConnString.MyConnString();
                 ComConn.Open();             
                 SqlCommand ComCmd = new SqlCommand();
@@ -148,12 +148,15 @@ namespace seltanix
                 ComCmd.CommandType = CommandType.Text;             
                 ComCmd.CommandText = "select "+FieldName+" from CompanySetup where SetupID=1";
                 string RetStr = ComCmd.ExecuteScalar().ToString();
-                ComConn.Close();              
                 return RetStr;
             }
             catch
             {
                 return "";
+            }
+            finally
+            {
+                ComConn.Close();
             }
         }
         /// <summary>
@@ -288,28 +291,30 @@ namespace seltanix
         /// <returns></returns>
         public static string GetAllID(string bzf)
         {
-            string year = DateTime.Now.Year.ToString();
-            string month = DateTime.Now.Month.ToString();
+            //各部分取自同一时刻
+            DateTime now = DateTime.Now;
+            string year = now.Year.ToString();
+            string month = now.Month.ToString();
             if (month.Trim().Length == 1)
             {
                 month = "0" + month;
             }
-            string day = DateTime.Now.Day.ToString();
+            string day = now.Day.ToString();
             if (day.Trim().Length == 1)
             {
                 day = "0" + day;
             }
-            string hour = DateTime.Now.Hour.ToString();
+            string hour = now.Hour.ToString();
             if (hour.Trim().Length == 1)
             {
                 hour = "0" + hour;
             }
-            string min = DateTime.Now.Minute.ToString();
+            string min = now.Minute.ToString();
             if (min.Trim().Length == 1)
             {
                 min = "0" + min;
             }
-            string sec = DateTime.Now.Second.ToString();
+            string sec = now.Second.ToString();
             if (sec.Trim().Length == 1)
             {
                 sec = "0" + sec;

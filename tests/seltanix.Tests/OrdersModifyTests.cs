@@ -123,6 +123,32 @@ namespace seltanix.Tests
                 Assert.Equal(1, Convert.ToInt32(TestServer.Scalar("select count(*) from YDDetail where YDOrdersID='YD20261201080000'")));
                 Assert.Equal(4m, TestServer.Scalar("select TotalQutity from YDOrders where YDOrdersID='YD20261201080000'"));
                 Assert.Equal(8m, TestServer.Scalar("select TotalAmountPF from YDOrders where YDOrdersID='YD20261201080000'"));
+
+                //删除最后一行：合计归零
+                Ui.Answering(() => Ui.Call(f, "删除当前行ToolStripMenuItem_Click"));
+                Assert.Equal(0, dgDetail.Rows.Count);
+                Assert.Equal(0m, Convert.ToDecimal(Ui.Get<DataGridView>(f, "dgMain").Rows[0].Cells[2].Value));
+                Assert.Equal(0m, TestServer.Scalar("select TotalQutity from YDOrders where YDOrdersID='YD20261201080000'"));
+                Assert.Equal(0m, TestServer.Scalar("select TotalAmountPF from YDOrders where YDOrdersID='YD20261201080000'"));
+            });
+        }
+
+        [Fact]
+        public void FailedConversionIsNotReportedAsSuccess()
+        {
+            Ui.Run(() =>
+            {
+                //正式订单号已有应收记录：转换出错并回滚
+                formOrdersModifyFind f = OpenWithOrders("YD20261201080000");
+                TestServer.Exec("Insert into yinshouOrders(YDOrdersID) values('ZS20261201080000')");
+
+                Assert.DoesNotContain("转换成功，谢谢使用本软件！", Ui.Answering(() => Ui.Call(f, "tsChangeCS_Click")));
+                Ui.Get<ToolStripComboBox>(f, "tsOption").SelectedIndex = 1;
+                Assert.DoesNotContain("转换成功，谢谢使用本软件！", Ui.Answering(() => Ui.Call(f, "tsChangeCS_Click")));
+
+                Assert.Equal(1, Ui.Get<DataGridView>(f, "dgMain").Rows.Count);
+                Assert.Equal(0, Convert.ToInt32(TestServer.Scalar("select ChuLiState from YDOrders where YDOrdersID='YD20261201080000'")));
+                Assert.Equal(0, Convert.ToInt32(TestServer.Scalar("select count(*) from YDOrders where StateID=2")));
             });
         }
 

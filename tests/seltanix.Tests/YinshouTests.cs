@@ -41,5 +41,26 @@ namespace seltanix.Tests
                 Assert.Equal(1, dgMain.Rows.Count);
             });
         }
+
+        [Fact]
+        public void LargeProductIdShowsAndFailedSettlementSaysNoSuccess()
+        {
+            Ui.Run(() =>
+            {
+                TestServer.StartWithDatabase();
+                TestServer.AddCustomerAndProducts();
+                TestServer.Exec("Insert into ProductShuCai(ProductID,ProductName,ProductUnit,ProductPrice,ProductPricePF) values(40000,'芹菜','斤',1,2)");
+                TestServer.AddOrder("ZS20261201080000", 2, 4, 40000, 3m);
+                TestServer.AddOrder("CJ20261201080000", 3, 6, 1, 1m);
+                TestServer.Exec("Insert into yinshouOrders(YDOrdersID) values('ZS20261201080000')");
+                formyinshou f = Ui.Open<formyinshou>();
+                Assert.Equal(40000, Ui.Get<DataGridView>(f, "dgDetail").Rows[0].Cells[1].Value);
+
+                //成交订单号已被占用：收款出错并回滚
+                Assert.DoesNotContain("收款完毕，谢谢使用本软件！", Ui.Answering(() => Ui.Call(f, "tsChangeCS_Click")));
+                Assert.Equal(1, Ui.Get<DataGridView>(f, "dgMain").Rows.Count);
+                Assert.Equal("ZS20261201080000", TestServer.Scalar("select YDOrdersID from yinshouOrders"));
+            });
+        }
     }
 }

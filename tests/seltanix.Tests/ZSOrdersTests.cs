@@ -91,6 +91,53 @@ namespace seltanix.Tests
             });
         }
 
+        [Fact]
+        public void FailedConfirmOrDeleteAllChangesNothingAndSaysNoSuccess()
+        {
+            Ui.Run(() =>
+            {
+                //成交订单号已被占用：确认出错并回滚
+                AddFormalOrder(1);
+                TestServer.AddOrder("CJ20261201080000", 3, 6, 1, 1m);
+                formZSOrdersModify f = Ui.Open<formZSOrdersModify>();
+                DataGridView dgMain = Ui.Get<DataGridView>(f, "dgMain");
+                Assert.DoesNotContain("处理完毕，谢谢使用本软件！", Ui.Answering(() => Ui.Call(f, "tsChangeCS_Click")));
+                Ui.Get<ToolStripComboBox>(f, "tsOption").SelectedIndex = 1;
+                Assert.DoesNotContain("处理完毕，谢谢使用本软件！", Ui.Answering(() => Ui.Call(f, "tsChangeCS_Click")));
+                Assert.Equal(1, dgMain.Rows.Count);
+                Assert.Equal(0, Convert.ToInt32(TestServer.Scalar("select ChuLiState from YDOrders where YDOrdersID='ZS20261201080000'")));
+
+                //另一用户的事务占着数据：全部删除失败，订单仍列出
+                using (System.Data.SqlClient.SqlCommand other = TestServer.Command("Update YDOrders set YDOrersSay='x' where YDOrdersID='CJ20261201080000'", new object[0]))
+                {
+                    other.Transaction = other.Connection.BeginTransaction();
+                    other.ExecuteNonQuery();
+                    Ui.Answering(() => Ui.Call(f, "删除全部数据ToolStripMenuItem_Click"));
+                    other.Transaction.Rollback();
+                    other.Connection.Close();
+                }
+                Assert.Equal(1, dgMain.Rows.Count);
+                Assert.Equal(1, Convert.ToInt32(TestServer.Scalar("select count(*) from YDOrders where YDOrdersID='ZS20261201080000'")));
+            });
+        }
+
+        [Fact]
+        public void DeletingEveryLineZeroesOrderTotals()
+        {
+            Ui.Run(() =>
+            {
+                AddFormalOrder(4);
+                formZSOrdersModify f = Ui.Open<formZSOrdersModify>();
+                DataGridView dgDetail = Ui.Get<DataGridView>(f, "dgDetail");
+                Ui.Answering(() => Ui.Call(f, "删除当前行ToolStripMenuItem_Click"));
+                Ui.Answering(() => Ui.Call(f, "删除当前行ToolStripMenuItem_Click"));
+                Assert.Equal(0, dgDetail.Rows.Count);
+                Assert.Equal(0m, Convert.ToDecimal(Ui.Get<DataGridView>(f, "dgMain").Rows[0].Cells[2].Value));
+                Assert.Equal(0m, TestServer.Scalar("select TotalQutity from YDOrders where YDOrdersID='ZS20261201080000'"));
+                Assert.Equal(0m, TestServer.Scalar("select TotalAmountPF from YDOrders where YDOrdersID='ZS20261201080000'"));
+            });
+        }
+
         static void SaveAs(Form f, string handler, string file)
         {
             SaveFileDialog dialog = (SaveFileDialog)Ui.Field(f, "saveFileDialog1");
