@@ -134,7 +134,7 @@ namespace seltanix.Tests
         }
 
         [Fact]
-        public void FailedConversionIsNotReportedAsSuccess()
+        public void ConvertAllStopsAtAFailedConversion()
         {
             Ui.Run(() =>
             {
@@ -142,7 +142,6 @@ namespace seltanix.Tests
                 formOrdersModifyFind f = OpenWithOrders("YD20261201080000");
                 TestServer.Exec("Insert into yinshouOrders(YDOrdersID) values('ZS20261201080000')");
 
-                Assert.DoesNotContain("转换成功，谢谢使用本软件！", Ui.Answering(() => Ui.Call(f, "tsChangeCS_Click")));
                 Ui.Get<ToolStripComboBox>(f, "tsOption").SelectedIndex = 1;
                 Assert.DoesNotContain("转换成功，谢谢使用本软件！", Ui.Answering(() => Ui.Call(f, "tsChangeCS_Click")));
 

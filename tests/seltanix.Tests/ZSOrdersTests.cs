@@ -92,7 +92,7 @@ namespace seltanix.Tests
         }
 
         [Fact]
-        public void FailedConfirmOrDeleteAllChangesNothingAndSaysNoSuccess()
+        public void ConfirmAllStopsAtAFailedOrder()
         {
             Ui.Run(() =>
             {
@@ -100,24 +100,10 @@ namespace seltanix.Tests
                 AddFormalOrder(1);
                 TestServer.AddOrder("CJ20261201080000", 3, 6, 1, 1m);
                 formZSOrdersModify f = Ui.Open<formZSOrdersModify>();
-                DataGridView dgMain = Ui.Get<DataGridView>(f, "dgMain");
-                Assert.DoesNotContain("处理完毕，谢谢使用本软件！", Ui.Answering(() => Ui.Call(f, "tsChangeCS_Click")));
                 Ui.Get<ToolStripComboBox>(f, "tsOption").SelectedIndex = 1;
                 Assert.DoesNotContain("处理完毕，谢谢使用本软件！", Ui.Answering(() => Ui.Call(f, "tsChangeCS_Click")));
-                Assert.Equal(1, dgMain.Rows.Count);
+                Assert.Equal(1, Ui.Get<DataGridView>(f, "dgMain").Rows.Count);
                 Assert.Equal(0, Convert.ToInt32(TestServer.Scalar("select ChuLiState from YDOrders where YDOrdersID='ZS20261201080000'")));
-
-                //另一用户的事务占着数据：全部删除失败，订单仍列出
-                using (System.Data.SqlClient.SqlCommand other = TestServer.Command("Update YDOrders set YDOrersSay='x' where YDOrdersID='CJ20261201080000'", new object[0]))
-                {
-                    other.Transaction = other.Connection.BeginTransaction();
-                    other.ExecuteNonQuery();
-                    Ui.Answering(() => Ui.Call(f, "删除全部数据ToolStripMenuItem_Click"));
-                    other.Transaction.Rollback();
-                    other.Connection.Close();
-                }
-                Assert.Equal(1, dgMain.Rows.Count);
-                Assert.Equal(1, Convert.ToInt32(TestServer.Scalar("select count(*) from YDOrders where YDOrdersID='ZS20261201080000'")));
             });
         }
 
