@@ -50,18 +50,18 @@ namespace seltanix
             command.Transaction = transaction;
             try
             {
-                // The UPDATE and DELETE below must run before `text` is reassigned further down.
+                // The UPDATE and DELETE below must run before `ordersid` is reassigned further down.
                 // They target the original order, while the INSERTs that follow use the derived
                 // "CJ" key.
-                string text = this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[0].Value.ToString();
+                string ordersid = this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[0].Value.ToString();
                 command.CommandText = "Update YDOrders set YDOrersSay=@say  where YDOrdersID=@id";
                 command.Parameters.Clear();
                 command.Parameters.AddWithValue("@say", "于" + DateTime.Now.ToString() + "付清此款！");
-                command.Parameters.AddWithValue("@id", text);
+                command.Parameters.AddWithValue("@id", ordersid);
                 command.ExecuteNonQuery();
                 command.CommandText = "delete from yinshouOrders where YDOrdersID=@id";
                 command.Parameters.Clear();
-                command.Parameters.AddWithValue("@id", text);
+                command.Parameters.AddWithValue("@id", ordersid);
                 command.ExecuteNonQuery();
                 // The settled order's key is built from the original one. Everything except the
                 // last 16 characters is kept, then "CJ", then the last 14 characters. The two
@@ -69,63 +69,62 @@ namespace seltanix
                 // "AB" + "XY" + 14 characters becomes "AB" + "CJ" + the same 14 characters. A key
                 // shorter than 16 characters throws here, and the whole transaction is rolled
                 // back.
-                string str2 = text.Substring(0, text.Length - 0x10);
-                string str = text.Substring(text.Length - 14);
-                string str3 = str2 + "CJ";
-                text = str3 + str;
+                string prefix = ordersid.Substring(0, ordersid.Length - 16);
+                string timestamp = ordersid.Substring(ordersid.Length - 14);
+                ordersid = prefix + "CJ" + timestamp;
                 // The dgMain cell indexes follow the column order of the SELECT in getMainOrders:
                 // 0 order id, 1 customer name, 2 quantity, 3 amount, 4 wholesale amount, 5 user
                 // name, 6 date, 7 customer id, 8 payment way. Reordering that SELECT silently
                 // changes which values are copied here.
-                int num = Convert.ToInt32(this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[7].Value.ToString());
-                string text2 = DateTime.Now.ToString();
-                int num2 = 6;
-                int num3 = Convert.ToInt32(gsInfo.UserID);
-                int num4 = 3;
-                decimal num5 = Convert.ToDecimal(this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[2].Value.ToString());
-                decimal num6 = Convert.ToDecimal(this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[3].Value.ToString());
-                decimal num7 = Convert.ToDecimal(this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[4].Value.ToString());
+                int customerid = Convert.ToInt32(this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[7].Value.ToString());
+                string playdate = DateTime.Now.ToString();
+                int playwayid = 6;
+                int comuserid = Convert.ToInt32(gsInfo.UserID);
+                int stateid = 3;
+                decimal totalq = Convert.ToDecimal(this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[2].Value.ToString());
+                decimal totala = Convert.ToDecimal(this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[3].Value.ToString());
+                decimal totalapf = Convert.ToDecimal(this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[4].Value.ToString());
                 // The order date is taken back from the grid as display text, so it passes through
                 // the current culture's date format before it is stored.
-                string text3 = this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[6].Value.ToString();
-                int num8 = 1;
+                string yddate = this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[6].Value.ToString();
+                int chuliid = 1;
                 command.CommandText = "Insert into YDOrders(YDOrdersID,CustomerID,YDDate,PlayWayID,PlayDate,ComUserID,StateID,TotalQutity,TotalAmount,TotalAmountPF,ChuLiState) values (@id,@customer,@yddate,@playway,@playdate,@user,@state,@qty,@amount,@amountpf,@chuli)";
                 command.Parameters.Clear();
-                command.Parameters.AddWithValue("@id", text);
-                command.Parameters.AddWithValue("@customer", num);
-                command.Parameters.AddWithValue("@yddate", text3);
-                command.Parameters.AddWithValue("@playway", num2);
-                command.Parameters.AddWithValue("@playdate", text2);
-                command.Parameters.AddWithValue("@user", num3);
-                command.Parameters.AddWithValue("@state", num4);
-                command.Parameters.AddWithValue("@qty", num5);
-                command.Parameters.AddWithValue("@amount", num6);
-                command.Parameters.AddWithValue("@amountpf", num7);
-                command.Parameters.AddWithValue("@chuli", num8);
+                command.Parameters.AddWithValue("@id", ordersid);
+                command.Parameters.AddWithValue("@customer", customerid);
+                command.Parameters.AddWithValue("@yddate", yddate);
+                command.Parameters.AddWithValue("@playway", playwayid);
+                command.Parameters.AddWithValue("@playdate", playdate);
+                command.Parameters.AddWithValue("@user", comuserid);
+                command.Parameters.AddWithValue("@state", stateid);
+                command.Parameters.AddWithValue("@qty", totalq);
+                command.Parameters.AddWithValue("@amount", totala);
+                command.Parameters.AddWithValue("@amountpf", totalapf);
+                command.Parameters.AddWithValue("@chuli", chuliid);
                 command.ExecuteNonQuery();
                 // The line items are copied from dgDetail rather than re-read from the database.
                 // This relies on dgDetail still holding the selected order's items, which
-                // dgMain_CellEnter loads. The cell indexes follow table3's column order there: 1
+                // dgMain_CellEnter loads. The cell indexes follow detailTable's column order there: 1
                 // product id, 4 quantity, 5 price, 6 total, 7 wholesale price, 8 wholesale total.
                 if (this.dgDetail.Rows.Count > 0)
                 {
                     for (int i = 0; i < this.dgDetail.Rows.Count; i++)
                     {
-                        int num11 = Convert.ToInt32(this.dgDetail.Rows[i].Cells[1].Value.ToString());
-                        decimal num12 = Convert.ToDecimal(this.dgDetail.Rows[i].Cells[4].Value.ToString());
-                        decimal num13 = Convert.ToDecimal(this.dgDetail.Rows[i].Cells[5].Value.ToString());
-                        decimal num14 = Convert.ToDecimal(this.dgDetail.Rows[i].Cells[6].Value.ToString());
-                        decimal num15 = Convert.ToDecimal(this.dgDetail.Rows[i].Cells[7].Value.ToString());
-                        decimal num16 = Convert.ToDecimal(this.dgDetail.Rows[i].Cells[8].Value.ToString());
+                        int pid = Convert.ToInt32(this.dgDetail.Rows[i].Cells[1].Value.ToString());
+                        decimal amount = Convert.ToDecimal(this.dgDetail.Rows[i].Cells[4].Value.ToString());
+                        decimal price = Convert.ToDecimal(this.dgDetail.Rows[i].Cells[5].Value.ToString());
+                        decimal total = Convert.ToDecimal(this.dgDetail.Rows[i].Cells[6].Value.ToString());
+                        decimal pricepf = Convert.ToDecimal(this.dgDetail.Rows[i].Cells[7].Value.ToString());
+                        decimal totalpf = Convert.ToDecimal(this.dgDetail.Rows[i].Cells[8].Value.ToString());
                         command.CommandText = "Insert into YDDetail(YDOrdersID,ProductID,ProductAmount,ProductPrice,ProductTotal,ProductPricePF,ProductTotalPF) values(@id,@product,@amount,@price,@total,@pricepf,@totalpf)";
                         command.Parameters.Clear();
-                        command.Parameters.AddWithValue("@id", text);
-                        command.Parameters.AddWithValue("@product", num11);
-                        command.Parameters.AddWithValue("@amount", num12);
-                        command.Parameters.AddWithValue("@price", num13);
-                        command.Parameters.AddWithValue("@total", num14);
-                        command.Parameters.AddWithValue("@pricepf", num15);
-                        command.Parameters.AddWithValue("@totalpf", num16);
+                        command.Parameters.AddWithValue("@id", ordersid);
+                        command.Parameters.AddWithValue("@product", pid);
+                        command.Parameters.AddWithValue("@amount", amount);
+                        command.Parameters.AddWithValue("@price", price);
+                        command.Parameters.AddWithValue("@total", total);
+                        command.Parameters.AddWithValue("@pricepf", pricepf);
+                        command.Parameters.AddWithValue("@totalpf", totalpf);
                         command.ExecuteNonQuery();
                     }
                 }
@@ -165,15 +164,15 @@ namespace seltanix
         /// </summary>
         private void CountTotal()
         {
-            decimal num = 0M;
-            decimal num2 = 0M;
+            decimal totalQutity = 0M;
+            decimal totalAmountPF = 0M;
             for (int i = 0; i < this.dgMain.Rows.Count; i++)
             {
-                num += Convert.ToDecimal(this.dgMain.Rows[i].Cells["TotalQutity"].Value.ToString());
-                num2 += Convert.ToDecimal(this.dgMain.Rows[i].Cells["TotalAmountPF"].Value.ToString());
+                totalQutity += Convert.ToDecimal(this.dgMain.Rows[i].Cells["TotalQutity"].Value.ToString());
+                totalAmountPF += Convert.ToDecimal(this.dgMain.Rows[i].Cells["TotalAmountPF"].Value.ToString());
             }
             // The total is formatted with "C", which uses the current culture's currency symbol.
-            this.lblMainInfo.Text = "欠款共" + this.dgMain.Rows.Count.ToString() + "条  累计【数量：" + num.ToString() + "  金额：" + num2.ToString("C") + "】";
+            this.lblMainInfo.Text = "欠款共" + this.dgMain.Rows.Count.ToString() + "条  累计【数量：" + totalQutity.ToString() + "  金额：" + totalAmountPF.ToString("C") + "】";
         }
 
         protected override void Dispose(bool disposing)
@@ -281,28 +280,28 @@ namespace seltanix
             this.toolStrip1.Margin = new Padding(3);
             this.toolStrip1.Name = "toolStrip1";
             this.toolStrip1.Padding = new Padding(0);
-            this.toolStrip1.Size = new Size(0x37c, 30);
-            this.toolStrip1.TabIndex = 0x26;
+            this.toolStrip1.Size = new Size(892, 30);
+            this.toolStrip1.TabIndex = 38;
             this.toolStrip1.Text = "toolStrip1";
             this.tsSave.AutoToolTip = false;
             this.tsSave.Image = Properties.Resources.saveHS;            
             this.tsSave.ImageTransparentColor = Color.Magenta;
             this.tsSave.Name = "tsSave";
-            this.tsSave.Size = new Size(0x43, 0x1b);
+            this.tsSave.Size = new Size(67, 27);
             this.tsSave.Text = "保存(&S)";
             this.tsSave.Visible = false;
             this.tsReports.AutoToolTip = false;
             this.tsReports.Image = Properties.Resources.EditTableHS;
             this.tsReports.ImageTransparentColor = Color.Magenta;
             this.tsReports.Name = "tsReports";
-            this.tsReports.Size = new Size(0x49, 0x1b);
+            this.tsReports.Size = new Size(73, 27);
             this.tsReports.Text = "报表设计";
             this.tsReports.Visible = false;
             this.tsPrint.AutoToolTip = false;
             this.tsPrint.Image = Properties.Resources.PrintHS;
             this.tsPrint.ImageTransparentColor = Color.Magenta;
             this.tsPrint.Name = "tsPrint";
-            this.tsPrint.Size = new Size(0x43, 0x1b);
+            this.tsPrint.Size = new Size(67, 27);
             this.tsPrint.Text = "打印(&P)";
             this.tsPrint.Click += new EventHandler(this.tsPrint_Click);
             this.toolStripSeparator2.Name = "toolStripSeparator2";
@@ -311,7 +310,7 @@ namespace seltanix
             this.tsChangeCS.Image = (Image) resources.GetObject("tsChangeCS.Image");
             this.tsChangeCS.ImageTransparentColor = Color.Magenta;
             this.tsChangeCS.Name = "tsChangeCS";
-            this.tsChangeCS.Size = new Size(0x5b, 0x1b);
+            this.tsChangeCS.Size = new Size(91, 27);
             this.tsChangeCS.Text = "收款确认(&Z)";
             this.tsChangeCS.Click += new EventHandler(this.tsChangeCS_Click);
             this.toolStripSeparator1.Name = "toolStripSeparator1";
@@ -320,19 +319,19 @@ namespace seltanix
             this.tsClose.Image = Properties.Resources.exit;
             this.tsClose.ImageTransparentColor = Color.Magenta;
             this.tsClose.Name = "tsClose";
-            this.tsClose.Size = new Size(0x43, 0x1b);
+            this.tsClose.Size = new Size(67, 27);
             this.tsClose.Text = "关闭(&C)";
             this.tsClose.Click += new EventHandler(this.tsClose_Click);
             this.groupBox1.BackColor = Color.Transparent;
             this.groupBox1.Controls.Add(this.dgDetail);
             this.groupBox1.Controls.Add(this.lbldetail);
             this.groupBox1.Dock = DockStyle.Fill;
-            this.groupBox1.Location = new Point(0x1aa, 0x24);
+            this.groupBox1.Location = new Point(426, 36);
             this.groupBox1.Margin = new Padding(0);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Padding = new Padding(6, 0, 6, 1);
-            this.groupBox1.Size = new Size(0x1d2, 0x203);
-            this.groupBox1.TabIndex = 0x30;
+            this.groupBox1.Size = new Size(466, 515);
+            this.groupBox1.TabIndex = 48;
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "欠款明细";
             this.dgDetail.AllowUserToAddRows = false;
@@ -341,11 +340,11 @@ namespace seltanix
             style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             style.BackColor = Color.AliceBlue;
             this.dgDetail.AlternatingRowsDefaultCellStyle = style;
-            this.dgDetail.ColumnHeadersHeight = 0x19;
+            this.dgDetail.ColumnHeadersHeight = 25;
             this.dgDetail.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
             style2.Alignment = DataGridViewContentAlignment.MiddleCenter;
             style2.BackColor = SystemColors.Window;
-            style2.Font = new Font("宋体", 9f, FontStyle.Regular, GraphicsUnit.Point, 0x86);
+            style2.Font = new Font("宋体", 9f, FontStyle.Regular, GraphicsUnit.Point, 134);
             style2.ForeColor = SystemColors.ControlText;
             style2.SelectionBackColor = SystemColors.Highlight;
             style2.SelectionForeColor = SystemColors.HighlightText;
@@ -355,27 +354,27 @@ namespace seltanix
             this.dgDetail.Location = new Point(6, 14);
             this.dgDetail.Name = "dgDetail";
             this.dgDetail.RowHeadersWidth = 20;
-            this.dgDetail.RowTemplate.Height = 0x19;
+            this.dgDetail.RowTemplate.Height = 25;
             this.dgDetail.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            this.dgDetail.Size = new Size(0x1c6, 0x1dd);
-            this.dgDetail.TabIndex = 0x24;
+            this.dgDetail.Size = new Size(454, 477);
+            this.dgDetail.TabIndex = 36;
             this.lbldetail.Dock = DockStyle.Bottom;
-            this.lbldetail.Location = new Point(6, 0x1eb);
+            this.lbldetail.Location = new Point(6, 491);
             this.lbldetail.Margin = new Padding(3, 0, 3, 3);
             this.lbldetail.Name = "lbldetail";
-            this.lbldetail.Size = new Size(0x1c6, 0x17);
-            this.lbldetail.TabIndex = 0x2e;
+            this.lbldetail.Size = new Size(454, 23);
+            this.lbldetail.TabIndex = 46;
             this.lbldetail.TextAlign = ContentAlignment.MiddleLeft;
             this.gBMain.BackColor = Color.Transparent;
             this.gBMain.Controls.Add(this.dgMain);
             this.gBMain.Controls.Add(this.lblMainInfo);
             this.gBMain.Dock = DockStyle.Left;
-            this.gBMain.Location = new Point(0, 0x24);
+            this.gBMain.Location = new Point(0, 36);
             this.gBMain.Margin = new Padding(0);
             this.gBMain.Name = "gBMain";
             this.gBMain.Padding = new Padding(6, 0, 6, 1);
-            this.gBMain.Size = new Size(420, 0x203);
-            this.gBMain.TabIndex = 0x2f;
+            this.gBMain.Size = new Size(420, 515);
+            this.gBMain.TabIndex = 47;
             this.gBMain.TabStop = false;
             this.gBMain.Text = "应收款列表";
             this.dgMain.AllowUserToAddRows = false;
@@ -384,11 +383,11 @@ namespace seltanix
             style3.Alignment = DataGridViewContentAlignment.MiddleCenter;
             style3.BackColor = Color.AliceBlue;
             this.dgMain.AlternatingRowsDefaultCellStyle = style3;
-            this.dgMain.ColumnHeadersHeight = 0x19;
+            this.dgMain.ColumnHeadersHeight = 25;
             this.dgMain.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
             style4.Alignment = DataGridViewContentAlignment.MiddleCenter;
             style4.BackColor = SystemColors.Window;
-            style4.Font = new Font("宋体", 9f, FontStyle.Regular, GraphicsUnit.Point, 0x86);
+            style4.Font = new Font("宋体", 9f, FontStyle.Regular, GraphicsUnit.Point, 134);
             style4.ForeColor = SystemColors.ControlText;
             style4.SelectionBackColor = SystemColors.Highlight;
             style4.SelectionForeColor = SystemColors.HighlightText;
@@ -399,31 +398,31 @@ namespace seltanix
             this.dgMain.Name = "dgMain";
             this.dgMain.ReadOnly = true;
             this.dgMain.RowHeadersWidth = 20;
-            this.dgMain.RowTemplate.Height = 0x19;
+            this.dgMain.RowTemplate.Height = 25;
             this.dgMain.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            this.dgMain.Size = new Size(0x198, 0x1dd);
-            this.dgMain.TabIndex = 0x2c;
+            this.dgMain.Size = new Size(408, 477);
+            this.dgMain.TabIndex = 44;
             this.dgMain.CellEnter += new DataGridViewCellEventHandler(this.dgMain_CellEnter);
             this.lblMainInfo.Dock = DockStyle.Bottom;
-            this.lblMainInfo.Location = new Point(6, 0x1eb);
+            this.lblMainInfo.Location = new Point(6, 491);
             this.lblMainInfo.Margin = new Padding(3, 0, 3, 3);
             this.lblMainInfo.Name = "lblMainInfo";
-            this.lblMainInfo.Size = new Size(0x198, 0x17);
-            this.lblMainInfo.TabIndex = 0x2d;
+            this.lblMainInfo.Size = new Size(408, 23);
+            this.lblMainInfo.TabIndex = 45;
             this.lblMainInfo.TextAlign = ContentAlignment.MiddleLeft;
             this.panel1.Dock = DockStyle.Top;
             this.panel1.Location = new Point(0, 30);
             this.panel1.Name = "panel1";
-            this.panel1.Size = new Size(0x37c, 6);
-            this.panel1.TabIndex = 0x31;
+            this.panel1.Size = new Size(892, 6);
+            this.panel1.TabIndex = 49;
             this.panel2.Dock = DockStyle.Left;
-            this.panel2.Location = new Point(420, 0x24);
+            this.panel2.Location = new Point(420, 36);
             this.panel2.Name = "panel2";
-            this.panel2.Size = new Size(6, 0x203);
+            this.panel2.Size = new Size(6, 515);
             this.panel2.TabIndex = 50;
             base.AutoScaleDimensions = new SizeF(6f, 12f);
             base.AutoScaleMode = AutoScaleMode.Font;
-            base.ClientSize = new Size(0x37c, 0x227);
+            base.ClientSize = new Size(892, 551);
             base.Controls.Add(this.groupBox1);
             base.Controls.Add(this.panel2);
             base.Controls.Add(this.gBMain);
@@ -491,15 +490,15 @@ namespace seltanix
             {
                 // The order id is concatenated into the SQL. Doubling single quotes keeps an
                 // apostrophe in the id inside the string literal.
-                string str = this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[0].Value.ToString();
+                string ordersid = this.dgMain.Rows[this.dgMain.CurrentCell.RowIndex].Cells[0].Value.ToString();
                 string strSql = "select YDOrdersID, YDDetail.ProductID,ProductName,ProductUnit,ProductAmount,YDDetail.ProductPrice,ProductTotal,YDDetail.ProductPricePF,ProductTotalPF" +
-                    " from YDDetail,ProductShuCai where (YDDetail.ProductID=ProductShuCai.ProductID) and  YDOrdersID='" + str.Replace("'", "''") + "'";
+                    " from YDDetail,ProductShuCai where (YDDetail.ProductID=ProductShuCai.ProductID) and  YDOrdersID='" + ordersid.Replace("'", "''") + "'";
                 DataTable table = new DataTable();
                 table = SQLConnString.GetTable(strSql);
-                // table3 is rebuilt with fixed column positions. chulizsorder reads the detail
+                // detailTable is rebuilt with fixed column positions. chulizsorder reads the detail
                 // cells by these indexes, so new columns must be appended at the end.
                 DataSet dataSet = new DataSet();
-                DataTable table3 = new DataTable();
+                DataTable detailTable = new DataTable();
                 DataColumn column = new DataColumn("订单编号", typeof(string));
                 DataColumn column2 = new DataColumn("编号", typeof(int));
                 DataColumn column3 = new DataColumn("产品名称", typeof(string));
@@ -509,22 +508,22 @@ namespace seltanix
                 DataColumn column7 = new DataColumn("进货金额", typeof(decimal));
                 DataColumn column8 = new DataColumn("批发价", typeof(decimal));
                 DataColumn column9 = new DataColumn("批发金额", typeof(decimal));
-                table3.Columns.Add(column);
-                table3.Columns.Add(column2);
-                table3.Columns.Add(column3);
-                table3.Columns.Add(column4);
-                table3.Columns.Add(column5);
-                table3.Columns.Add(column6);
-                table3.Columns.Add(column7);
-                table3.Columns.Add(column8);
-                table3.Columns.Add(column9);
-                dataSet.Tables.Add(table3);
+                detailTable.Columns.Add(column);
+                detailTable.Columns.Add(column2);
+                detailTable.Columns.Add(column3);
+                detailTable.Columns.Add(column4);
+                detailTable.Columns.Add(column5);
+                detailTable.Columns.Add(column6);
+                detailTable.Columns.Add(column7);
+                detailTable.Columns.Add(column8);
+                detailTable.Columns.Add(column9);
+                dataSet.Tables.Add(detailTable);
                 // Binding happens before the rows are filled, so the grid's columns exist when the
                 // headers are set below.
-                this.dgDetail.DataSource = table3;
+                this.dgDetail.DataSource = detailTable;
                 for (int i = 0; i < table.Rows.Count; i++)
                 {
-                    DataRow row = table3.NewRow();
+                    DataRow row = detailTable.NewRow();
                     row[column] = table.Rows[i].ItemArray[0].ToString();
                     row[column2] = Convert.ToInt32(table.Rows[i].ItemArray[1].ToString());
                     row[column3] = table.Rows[i].ItemArray[2].ToString();
@@ -534,11 +533,11 @@ namespace seltanix
                     row[column7] = Convert.ToDecimal(table.Rows[i].ItemArray[6].ToString());
                     row[column8] = Convert.ToDecimal(table.Rows[i].ItemArray[7].ToString());
                     row[column9] = Convert.ToDecimal(table.Rows[i].ItemArray[8].ToString());
-                    table3.Rows.Add(row);
+                    detailTable.Rows.Add(row);
                 }
                 // AcceptChanges marks the filled rows as unchanged, so the table holds no pending
                 // additions.
-                table3.AcceptChanges();
+                detailTable.AcceptChanges();
                 this.dgDetail.Columns[0].HeaderText = "订单编号";
                 this.dgDetail.Columns[0].Visible = false;
                 this.dgDetail.Columns[1].HeaderText = "编号";
