@@ -28,10 +28,10 @@ namespace seltanix
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
         private System.Windows.Forms.ToolStripButton tsChangeCS;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
-        private System.Windows.Forms.ToolStripMenuItem 修改客户名称ToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem 修改付款方式ToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem 删除ToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem 删除全部数据ToolStripMenuItem;
-        private System.Windows.Forms.ComboBox comComuser;
+        private System.Windows.Forms.ComboBox comPlayWay;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip2;
         private System.Windows.Forms.ToolStripMenuItem 删除当前行ToolStripMenuItem;
         private System.Windows.Forms.ToolStripButton tsReports;
@@ -104,13 +104,13 @@ namespace seltanix
             this.tsClose = new System.Windows.Forms.ToolStripButton();
             this.dgMain = new System.Windows.Forms.DataGridView();
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
-            this.修改客户名称ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.修改付款方式ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.删除ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.删除全部数据ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.gBMain = new System.Windows.Forms.GroupBox();
             this.lblMainInfo = new System.Windows.Forms.Label();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.comComuser = new System.Windows.Forms.ComboBox();
+            this.comPlayWay = new System.Windows.Forms.ComboBox();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.c1Fg = new C1.Win.C1FlexGrid.C1FlexGrid();
             this.contextMenuStrip3 = new System.Windows.Forms.ContextMenuStrip(this.components);
@@ -316,18 +316,18 @@ namespace seltanix
             // contextMenuStrip1
             // 
             this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.修改客户名称ToolStripMenuItem,
+            this.修改付款方式ToolStripMenuItem,
             this.删除ToolStripMenuItem,
             this.删除全部数据ToolStripMenuItem});
             this.contextMenuStrip1.Name = "contextMenuStrip1";
             this.contextMenuStrip1.Size = new System.Drawing.Size(143, 70);
             // 
-            // 修改客户名称ToolStripMenuItem
+            // 修改付款方式ToolStripMenuItem
             // 
-            this.修改客户名称ToolStripMenuItem.Name = "修改客户名称ToolStripMenuItem";
-            this.修改客户名称ToolStripMenuItem.Size = new System.Drawing.Size(142, 22);
-            this.修改客户名称ToolStripMenuItem.Text = "修改付款方式";
-            this.修改客户名称ToolStripMenuItem.Click += new System.EventHandler(this.修改客户名称ToolStripMenuItem_Click);
+            this.修改付款方式ToolStripMenuItem.Name = "修改付款方式ToolStripMenuItem";
+            this.修改付款方式ToolStripMenuItem.Size = new System.Drawing.Size(142, 22);
+            this.修改付款方式ToolStripMenuItem.Text = "修改付款方式";
+            this.修改付款方式ToolStripMenuItem.Click += new System.EventHandler(this.修改付款方式ToolStripMenuItem_Click);
             // 
             // 删除ToolStripMenuItem
             // 
@@ -385,17 +385,17 @@ namespace seltanix
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "订单明细";
             // 
-            // comComuser
+            // comPlayWay
             // 
-            this.comComuser.Font = new System.Drawing.Font("宋体", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            this.comComuser.FormattingEnabled = true;
-            this.comComuser.ItemHeight = 16;
-            this.comComuser.Location = new System.Drawing.Point(341, 221);
-            this.comComuser.Name = "comComuser";
-            this.comComuser.Size = new System.Drawing.Size(85, 24);
-            this.comComuser.TabIndex = 48;
-            this.comComuser.Visible = false;
-            this.comComuser.SelectedValueChanged += new System.EventHandler(this.comComuser_SelectedValueChanged);
+            this.comPlayWay.Font = new System.Drawing.Font("宋体", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+            this.comPlayWay.FormattingEnabled = true;
+            this.comPlayWay.ItemHeight = 16;
+            this.comPlayWay.Location = new System.Drawing.Point(341, 221);
+            this.comPlayWay.Name = "comPlayWay";
+            this.comPlayWay.Size = new System.Drawing.Size(85, 24);
+            this.comPlayWay.TabIndex = 48;
+            this.comPlayWay.Visible = false;
+            this.comPlayWay.SelectedValueChanged += new System.EventHandler(this.comPlayWay_SelectedValueChanged);
             // 
             // groupBox2
             // 
@@ -449,7 +449,7 @@ namespace seltanix
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.ClientSize = new System.Drawing.Size(994, 548);
             this.Controls.Add(this.groupBox1);
-            this.Controls.Add(this.comComuser);
+            this.Controls.Add(this.comPlayWay);
             this.Controls.Add(this.groupBox2);
             this.Controls.Add(this.gBMain);
             this.Controls.Add(this.toolStrip1);
@@ -459,8 +459,8 @@ namespace seltanix
             this.Name = "formZSOrdersModify";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "客户订单";
-            this.Load += new System.EventHandler(this.formOrdersModifyFind_Load);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.formOrdersModifyFind_FormClosing);
+            this.Load += new System.EventHandler(this.formZSOrdersModify_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.formZSOrdersModify_FormClosing);
             ((System.ComponentModel.ISupportInitialize)(this.dgDetail)).EndInit();
             this.contextMenuStrip2.ResumeLayout(false);
             this.toolStrip1.ResumeLayout(false);
@@ -481,7 +481,7 @@ namespace seltanix
 		/// The form stays hidden while loading. loadbl is set only after the combo is bound, so
 		/// binding triggers no database update.
 		/// </summary>
-		private void formOrdersModifyFind_Load(object sender, System.EventArgs e)
+		private void formZSOrdersModify_Load(object sender, System.EventArgs e)
 		{
             tsOption.SelectedIndex = 0;
 
@@ -611,32 +611,32 @@ namespace seltanix
         {
             string sqldy = "";
 
-            string tempstr="";
+            string ordersid="";
 
-            string tempstr2 = "";
+            string suffix = "";
 
-            string headtemp1 = "";
+            string prefix = "";
 
-            string yestr1 = "";
+            string ydordersid = "";
 
             for (int i = 0; i < dgMain.Rows.Count; i++)
             {
-                tempstr = dgMain.Rows[i].Cells[0].Value.ToString();
+                ordersid = dgMain.Rows[i].Cells[0].Value.ToString();
 
                 // IDs must have at least 16 characters, or Substring throws here.
-                headtemp1 = tempstr.Substring(0, tempstr.Length - 16);
+                prefix = ordersid.Substring(0, ordersid.Length - 16);
 
-                tempstr2 = tempstr.Substring(headtemp1.Length + 2);
+                suffix = ordersid.Substring(prefix.Length + 2);
 
-                yestr1 = SqlText(headtemp1 + "YD" + tempstr2);
+                ydordersid = SqlText(prefix + "YD" + suffix);
 
                 if (i == (dgMain.Rows.Count - 1))
                 {
-                    sqldy = sqldy + yestr1 + "'";
+                    sqldy = sqldy + ydordersid + "'";
                 }
                 else
                 {
-                    sqldy = sqldy + yestr1 + "','";
+                    sqldy = sqldy + ydordersid + "','";
                 }
             }
 
@@ -665,13 +665,13 @@ namespace seltanix
             DataTable dt = new DataTable();
             dt = SQLConnString.GetTable(playwaysql);
 
-            comComuser.DataSource = dt;
-            comComuser.ValueMember = "PlayWayID";
-            comComuser.DisplayMember = "PlayWayName";
+            comPlayWay.DataSource = dt;
+            comPlayWay.ValueMember = "PlayWayID";
+            comPlayWay.DisplayMember = "PlayWayName";
 
             if (dt.Rows.Count > 0)
             {
-                comComuser.SelectedIndex = 0;
+                comPlayWay.SelectedIndex = 0;
             }
         }
 
@@ -746,7 +746,7 @@ namespace seltanix
 		/// Detail column widths are saved only when an order is listed, since dgDetail has columns
 		/// only after one is shown.
 		/// </summary>
-		private void formOrdersModifyFind_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
+		private void formZSOrdersModify_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
 			DataEdit de=new DataEdit();
 			de.SaveColWidth(dgMain,"dgMainOrdersZS");
@@ -858,7 +858,7 @@ namespace seltanix
                     groupBox1.Text = "订单明细";
                 }
                 // Any open payment combo is hidden when the selected order changes.
-                comComuser.Visible = false;
+                comPlayWay.Visible = false;
 			}
 		}
 
@@ -873,17 +873,15 @@ namespace seltanix
         /// </summary>
         private decimal getydsl(string ordersid, int productid)
         {
-            string yeorders = ordersid;
+            string prefix = ordersid.Substring(0, ordersid.Length - 16);
 
-            string headtemp1 = yeorders.Substring(0, yeorders.Length - 16);
+            string suffix = ordersid.Substring(prefix.Length + 2);
 
-            string tempstr2 = yeorders.Substring(headtemp1.Length + 2);
-
-            string yestr1 = headtemp1 + "YD" + tempstr2;
+            string ydordersid = prefix + "YD" + suffix;
 
             DataTable dtdy = new DataTable();
 
-            string dystr = "select ProductAmount from YDDetail where YDOrdersID='" + SqlText(yestr1) + "' and ProductID=" + productid;
+            string dystr = "select ProductAmount from YDDetail where YDOrdersID='" + SqlText(ydordersid) + "' and ProductID=" + productid;
 
             dtdy = SQLConnString.GetTable(dystr);
 
@@ -950,23 +948,23 @@ namespace seltanix
                 string productunit = "";
                 decimal productamount = 0;
                 decimal productprice = 0;
-                decimal productpriceprice = 0;
+                decimal productpricepf = 0;
 
 				for(int i=0;i<mylist.Count;i++)
 				{
-					string[] husb=mylist[i].ToString().Split('|');
-					productid=Convert.ToInt32(husb[0].ToString());
-					productname=husb[1].ToString();
-					productunit=husb[2].ToString();
-					productamount=Convert.ToDecimal(husb[3].ToString());
-					productprice=Convert.ToDecimal(husb[4].ToString());
-                    productpriceprice = Convert.ToDecimal(husb[5].ToString());
+					string[] newStr=mylist[i].ToString().Split('|');
+					productid=Convert.ToInt32(newStr[0]);
+					productname=newStr[1];
+					productunit=newStr[2];
+					productamount=Convert.ToDecimal(newStr[3]);
+					productprice=Convert.ToDecimal(newStr[4]);
+                    productpricepf = Convert.ToDecimal(newStr[5]);
 
 					DataEdit de=new DataEdit();
 					// The total is amount times price. For example, 3 at 2.50 stores 7.50, and the
 					// same product for the wholesale column. Decimals are joined into the SQL text
 					// with the current culture's formatting.
-					de.StrSQL="Insert into YDDetail (YDOrdersID,ProductID,ProductAmount,ProductPrice,ProductTotal,ProductPricePF,ProductTotalPF) values ('"+ SqlText(dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[0].Value.ToString())+"',"+productid+","+productamount+","+productprice+ "," + productamount * productprice + ","+ productpriceprice + "," + productamount * productpriceprice + ")";
+					de.StrSQL="Insert into YDDetail (YDOrdersID,ProductID,ProductAmount,ProductPrice,ProductTotal,ProductPricePF,ProductTotalPF) values ('"+ SqlText(dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[0].Value.ToString())+"',"+productid+","+productamount+","+productprice+ "," + productamount * productprice + ","+ productpricepf + "," + productamount * productpricepf + ")";
 					de.AddOrModifyOrDelete(true);
 
 					// ds.Tables[0] is the table built by dgMain_CellEnter, so the rows appear in
@@ -980,8 +978,8 @@ namespace seltanix
                     dr[5] = productamount;
 					dr[6]=productprice;
                     dr[7] = productamount * productprice;
-                    dr[8] = productpriceprice;
-                    dr[9] = productamount*productpriceprice;
+                    dr[8] = productpricepf;
+                    dr[9] = productamount*productpricepf;
 					ds.Tables[0].Rows.Add(dr);
 				}
 				GetAmountAndQutity();
@@ -1141,23 +1139,21 @@ namespace seltanix
                     // before them with "CJ". For example, a 20-character ID "ABCD" + "ZS" + 14
                     // digits becomes "ABCD" + "CJ" + the same 14 digits. IDs shorter than 16
                     // characters make Substring throw, which rolls back the transaction.
-                    string headtemp = ydordersid.Substring(0, ydordersid.Length - 16);
+                    string prefix = ydordersid.Substring(0, ydordersid.Length - 16);
 
                     ydordersid = ydordersid.Substring(ydordersid.Length - 14);
 
-                    string tempstr1 = headtemp + "CJ";
-
-                    ydordersid = tempstr1 + ydordersid;
+                    ydordersid = prefix + "CJ" + ydordersid;
 
                     int customerid = Convert.ToInt32(dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[7].Value.ToString());
-                    string ddate = System.DateTime.Now.ToString();
-                    int stateid = 6;
+                    string playdate = System.DateTime.Now.ToString();
+                    int playwayid = 6;
                     int comuserid = Convert.ToInt32(gsInfo.UserID);
-                    int playwayid = 3;
+                    int stateid = 3;
                     decimal totalq = Convert.ToDecimal(dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[2].Value.ToString());
                     decimal totala = Convert.ToDecimal(dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[3].Value.ToString());
                     decimal totalapf = Convert.ToDecimal(dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[4].Value.ToString());
-                    string playdate = dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[6].Value.ToString();
+                    string yddate = dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[6].Value.ToString();
                     int chuliid = 1;
 
                     // The parameters for the first two commands must be cleared before the insert,
@@ -1166,11 +1162,11 @@ namespace seltanix
                     cmd.CommandText = "Insert into YDOrders(YDOrdersID,CustomerID,YDDate,PlayWayID,PlayDate,ComUserID,StateID,TotalQutity,TotalAmount,TotalAmountPF,ChuLiState) values (@id,@customerid,@yddate,@playwayid,@playdate,@comuserid,@stateid,@totalq,@totala,@totalapf,@chuli)";
                     cmd.Parameters.AddWithValue("@id", ydordersid);
                     cmd.Parameters.AddWithValue("@customerid", customerid);
-                    cmd.Parameters.AddWithValue("@yddate", playdate);
-                    cmd.Parameters.AddWithValue("@playwayid", stateid);
-                    cmd.Parameters.AddWithValue("@playdate", ddate);
+                    cmd.Parameters.AddWithValue("@yddate", yddate);
+                    cmd.Parameters.AddWithValue("@playwayid", playwayid);
+                    cmd.Parameters.AddWithValue("@playdate", playdate);
                     cmd.Parameters.AddWithValue("@comuserid", comuserid);
-                    cmd.Parameters.AddWithValue("@stateid", playwayid);
+                    cmd.Parameters.AddWithValue("@stateid", stateid);
                     cmd.Parameters.AddWithValue("@totalq", totalq);
                     cmd.Parameters.AddWithValue("@totala", totala);
                     cmd.Parameters.AddWithValue("@totalapf", totalapf);
@@ -1273,14 +1269,14 @@ namespace seltanix
             }
 		}
         //修改付款方式
-        private void 修改客户名称ToolStripMenuItem_Click(object sender, System.EventArgs e)
+        private void 修改付款方式ToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
                 // Positions the hidden payment combo over the payment column (index 8) of the
                 // current row. Its left edge is the sum of the widths of all visible columns
                 // before the last one.
                 if (dgMain.Rows.Count > 0)
                 {
-                    comComuser.Text = dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[8].Value.ToString();
+                    comPlayWay.Text = dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[8].Value.ToString();
 
                     Rectangle r = dgMain.GetCellDisplayRectangle(dgMain.CurrentCell.ColumnIndex, dgMain.CurrentCell.RowIndex, false);
                     int temptop = dgMain.Top + dgMain.ColumnHeadersHeight + r.Y + 15;
@@ -1292,10 +1288,10 @@ namespace seltanix
                             templeft += dgMain.Columns[i].Width;
                         }
                     }
-                    comComuser.Left = dgMain.Left + templeft + 28;
-                    comComuser.Top = temptop;
-                    comComuser.Width = dgMain.Columns[8].Width;
-                    comComuser.Visible = true;
+                    comPlayWay.Left = dgMain.Left + templeft + 28;
+                    comPlayWay.Top = temptop;
+                    comPlayWay.Width = dgMain.Columns[8].Width;
+                    comPlayWay.Visible = true;
 
                 }
         }
@@ -1305,18 +1301,18 @@ namespace seltanix
         /// keeps the initial SelectedIndex set in getComPlayWay from triggering an update during
         /// load.
         /// </summary>
-        private void comComuser_SelectedValueChanged(object sender, EventArgs e)
+        private void comPlayWay_SelectedValueChanged(object sender, EventArgs e)
         {
             if (loadbl)
             {
-                if (comComuser.Items.Count > 0)
+                if (comPlayWay.Items.Count > 0)
                 {
                     DataEdit de = new DataEdit();
-                    de.StrSQL = "Update YDOrders set PlayWayID=" + Convert.ToInt32(comComuser.SelectedValue.ToString()) + " where YDOrdersID='" + SqlText(dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[0].Value.ToString()) + "'";
-                    comComuser.Visible = false;
+                    de.StrSQL = "Update YDOrders set PlayWayID=" + Convert.ToInt32(comPlayWay.SelectedValue.ToString()) + " where YDOrdersID='" + SqlText(dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[0].Value.ToString()) + "'";
+                    comPlayWay.Visible = false;
                     de.AddOrModifyOrDelete(true);
 
-                    dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[8].Value = comComuser.Text;
+                    dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[8].Value = comPlayWay.Text;
                 }
             }
         }
