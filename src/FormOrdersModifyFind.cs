@@ -21,16 +21,16 @@ namespace seltanix
             tsOption.SelectedIndex = 0;
             dgMain.Focus();
             getMainOrders();
-            getCoumerName();
+            getCustomerName();
 
             // This is set only after the customer list is bound, so the SelectedIndex = 0 in
-            // getCoumerName does not fire an update against an order.
+            // getCustomerName does not fire an update against an order.
             loadbl = true;
 
             // Only users whose manage type is 9 see the report designer button.
             if (gsInfo.ManageType == 9)
             {
-                tsReports.Visible = true; ;
+                tsReports.Visible = true;
             }
             else
             {
@@ -39,7 +39,7 @@ namespace seltanix
         }
 
         #region 获得客户名称
-        private void getCoumerName()
+        private void getCustomerName()
         {
             //客户
             DataTable myDt = new DataTable();
@@ -287,26 +287,26 @@ namespace seltanix
                 int ProductID = 0;
                 string ProductName = "";
                 string ProductUnit = "";
-                decimal num1 = 0;
-                decimal num2 = 0;
-                decimal num3 = 0;
+                decimal ProductAmount = 0;
+                decimal ProductPrice = 0;
+                decimal ProductPricePF = 0;
                 for (int i = 0; i < mylist.Count; i++)
                 {
                     // Each returned item is "ID|name|unit|quantity|purchase price|wholesale
                     // price". Both totals are quantity times the matching price.
                     string[] newStr = mylist[i].ToString().Split('|');
-                    ProductID = Convert.ToInt32(newStr[0].ToString());
-                    ProductName = newStr[1].ToString();
-                    ProductUnit = newStr[2].ToString();
-                    num1 = Convert.ToDecimal(newStr[3].ToString());
-                    num2 = Convert.ToDecimal(newStr[4].ToString());
-                    num3 = Convert.ToDecimal(newStr[5].ToString());
+                    ProductID = Convert.ToInt32(newStr[0]);
+                    ProductName = newStr[1];
+                    ProductUnit = newStr[2];
+                    ProductAmount = Convert.ToDecimal(newStr[3]);
+                    ProductPrice = Convert.ToDecimal(newStr[4]);
+                    ProductPricePF = Convert.ToDecimal(newStr[5]);
                     //添加数据库
                     DataEdit mycmd = new DataEdit();
                     // Each picked product is written to the database first, then mirrored into the
                     // bound table, so the grid and YDDetail stay aligned without a reload.
                     mycmd.StrSQL = "Insert into YDDetail (YDOrdersID,ProductID,ProductAmount,ProductPrice,ProductTotal,ProductPricePF,ProductTotalPF) values ('" + SqlLiteral(dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[0].Value.ToString())+ "',"
-                                + ProductID + "," + num1 + "," + num2 + "," + num1 * num2 + "," + num3 + "," + num1 * num3 + ")";
+                                + ProductID + "," + ProductAmount + "," + ProductPrice + "," + ProductAmount * ProductPrice + "," + ProductPricePF + "," + ProductAmount * ProductPricePF + ")";
                     mycmd.AddOrModifyOrDelete(true);
 
                     //添加当前datagrid
@@ -315,11 +315,11 @@ namespace seltanix
                     myRow[1] = ProductID;
                     myRow[2] = ProductName;
                     myRow[3] = ProductUnit;
-                    myRow[4] = num1;
-                    myRow[5] = num2;
-                    myRow[6] = num1 * num2;
-                    myRow[7] = num3;
-                    myRow[8] = num1 * num3;
+                    myRow[4] = ProductAmount;
+                    myRow[5] = ProductPrice;
+                    myRow[6] = ProductAmount * ProductPrice;
+                    myRow[7] = ProductPricePF;
+                    myRow[8] = ProductAmount * ProductPricePF;
                     ds.Tables[0].Rows.Add(myRow);
 
 
@@ -457,10 +457,9 @@ namespace seltanix
                 cmd.ExecuteNonQuery();
 
                 //生成回款单
-                string Str1 = OrdersNumber.Substring(0, OrdersNumber.Length - 16);
+                string prefix = OrdersNumber.Substring(0, OrdersNumber.Length - 16);
                 OrdersNumber = OrdersNumber.Substring(OrdersNumber.Length - 14);
-                string Str = Str1 + "ZS";
-                OrdersNumber = Str + OrdersNumber;
+                OrdersNumber = prefix + "ZS" + OrdersNumber;
                 // The same parameter now carries the new number, so every later command in this
                 // transaction points at the converted order, not the advance order.
                 cmd.Parameters["@OrdersNumber"].Value = OrdersNumber;
@@ -472,8 +471,8 @@ namespace seltanix
                 int cid = 0;
                 cid = Convert.ToInt32(dgMain.Rows[dgMain.CurrentCell.RowIndex].Cells[7].Value.ToString());
                 // The order date is the current local time, formatted with the machine's culture.
-                string mydd = DateTime.Now.ToString();
-                int pid = 4;//付款方式，默认为现金
+                string yddate = DateTime.Now.ToString();
+                int pid = 4;//付款方式，默认为欠款
                 int uid = Convert.ToInt32(gsInfo.UserID);
                 int sid = 2;//已审核
                 // The totals come from dgMain columns 2–4 (quantity, purchase amount, wholesale
@@ -485,7 +484,7 @@ namespace seltanix
                 int iInputstate = 0;//处理状态
 
                 cmd.CommandText = "Insert into YDOrders(YDOrdersID,CustomerID,YDDate,PlayWayID,ComUserID,StateID,TotalQutity,TotalAmount,TotalAmountPF,ChuLiState) values (@OrdersNumber,"
-                    + cid + ",'" + mydd + "'," + pid + "," + uid + "," + sid + "," +
+                    + cid + ",'" + yddate + "'," + pid + "," + uid + "," + sid + "," +
                     sumQutity + "," + sumAmount + "," + sumAmountPF + "," + iInputstate + ")";
                 cmd.ExecuteNonQuery();
 
@@ -497,14 +496,14 @@ namespace seltanix
                     //子表里的记录逐条插入，而不是用UNION一次性插入
                     for (int i = 0; i < dgDetail.Rows.Count; i++)
                     {
-                        int pid1 = Convert.ToInt32(dgDetail.Rows[i].Cells[1].Value.ToString());
-                        decimal pqutity = Convert.ToDecimal(dgDetail.Rows[i].Cells[4].Value.ToString());
-                        decimal p1amount = Convert.ToDecimal(dgDetail.Rows[i].Cells[5].Value.ToString());
-                        decimal p2amount = Convert.ToDecimal(dgDetail.Rows[i].Cells[6].Value.ToString());
-                        decimal p3amount = Convert.ToDecimal(dgDetail.Rows[i].Cells[7].Value.ToString());
-                        decimal p4amount = Convert.ToDecimal(dgDetail.Rows[i].Cells[8].Value.ToString());
-                        cmd.CommandText = "Insert into YDDetail(YDOrdersID,ProductID,ProductAmount,ProductPrice,ProductTotal,ProductPricePF,ProductTotalPF) values(@OrdersNumber," + pid1 + "," + pqutity + "," + p1amount + "," +
-                                            p2amount + "," + p3amount + "," + p4amount + ")";
+                        int productid = Convert.ToInt32(dgDetail.Rows[i].Cells[1].Value.ToString());
+                        decimal amount = Convert.ToDecimal(dgDetail.Rows[i].Cells[4].Value.ToString());
+                        decimal price = Convert.ToDecimal(dgDetail.Rows[i].Cells[5].Value.ToString());
+                        decimal total = Convert.ToDecimal(dgDetail.Rows[i].Cells[6].Value.ToString());
+                        decimal pricepf = Convert.ToDecimal(dgDetail.Rows[i].Cells[7].Value.ToString());
+                        decimal totalpf = Convert.ToDecimal(dgDetail.Rows[i].Cells[8].Value.ToString());
+                        cmd.CommandText = "Insert into YDDetail(YDOrdersID,ProductID,ProductAmount,ProductPrice,ProductTotal,ProductPricePF,ProductTotalPF) values(@OrdersNumber," + productid + "," + amount + "," + price + "," +
+                                            total + "," + pricepf + "," + totalpf + ")";
                         cmd.ExecuteNonQuery();
                     }
                 }
