@@ -91,7 +91,7 @@ namespace seltanix
             this.Name = "formLogin";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "蔬菜批发管理系统-系统登陆";
-            this.Load += new System.EventHandler(this.frmLoge_Load);
+            this.Load += new System.EventHandler(this.formLogin_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

@@ -39,7 +39,7 @@ namespace seltanix
             }
         }
 
-        private void frmLoge_Load(object sender, EventArgs e)
+        private void formLogin_Load(object sender, EventArgs e)
         {
             skinEngine1.SkinScrollBar = false;
             skinEngine1.SkinFile = Application.StartupPath + @"\skin\" + Properties.Settings.Default.SkinFileName; //皮肤文件

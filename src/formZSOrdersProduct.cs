@@ -35,7 +35,7 @@ namespace seltanix
             InitializeComponent();
         }
        
-        private void formOrdersModifyFind_Load(object sender, EventArgs e)
+        private void formZSOrdersProduct_Load(object sender, EventArgs e)
         {
             // The form stays hidden while every product's totals are queried, and it is shown once
             // the grid is filled.
@@ -206,7 +206,7 @@ namespace seltanix
                 return "0";
             }
         }
-        private void formOrdersModifyFind_FormClosing(object sender, FormClosingEventArgs e)
+        private void formZSOrdersProduct_FormClosing(object sender, FormClosingEventArgs e)
         {
         }
         /// <summary>
@@ -331,20 +331,16 @@ namespace seltanix
                     c1Fg.SaveExcel(saveFileDialog1.FileName, "预订与订购数量比较表", C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells);
             }
         }
-        private void BindTodg(int pid)
+        private void BindTodg(int row)
         {
-            // Column 1 holds the product id and column 2 its name. pid is a grid row index, not a
-            // product id.
-            string phscid = c1Fg[pid, 1].ToString();
-            string scpname = c1Fg[pid, 2].ToString();
-
-            int nscpid = Convert.ToInt32(phscid);
+            // Column 1 holds the product id. row is a grid row index, not a product id.
+            int productid = Convert.ToInt32(c1Fg[row, 1].ToString());
             // Kept for dgDetail_CellEndEdit, which saves edits against this product.
-            curProductID = nscpid;
+            curProductID = productid;
 
             DataTable dt = new DataTable();
             string sqlstr = "select YDDetail.YDOrdersID,CustomerName,ProductAmount,ProductPrice,ProductTotal,ProductPricePF,ProductTotalPF from YDOrders,YDDetail,Customer where " +
-             "(YDOrders.CustomerID=Customer.CustomerID) and (YDOrders.YDOrdersID=YDDetail.YDOrdersID) and StateID=2 and ChuLiState=0 and YDDetail.ProductID=" + nscpid;
+             "(YDOrders.CustomerID=Customer.CustomerID) and (YDOrders.YDOrdersID=YDDetail.YDOrdersID) and StateID=2 and ChuLiState=0 and YDDetail.ProductID=" + productid;
             dt = SQLConnString.GetTable(sqlstr);
                
             DataSet DSP = new DataSet();
@@ -374,17 +370,17 @@ namespace seltanix
 
             for (int i = 0; i < dt.Rows.Count; i++)
             {
-                DataRow rrr = DTP.NewRow();
-                rrr[dlm0] = dt.Rows[i].ItemArray[0].ToString();
-                rrr[dlm1] = dt.Rows[i].ItemArray[1].ToString();
+                DataRow dr = DTP.NewRow();
+                dr[dlm0] = dt.Rows[i].ItemArray[0].ToString();
+                dr[dlm1] = dt.Rows[i].ItemArray[1].ToString();
                 // The pre-order quantity is looked up per order line, one query per row.
-                rrr[dlm11] = getydsl(rrr[dlm0].ToString(), nscpid);
-                rrr[dlm2] = Convert.ToDecimal(dt.Rows[i].ItemArray[2].ToString());
-                rrr[dlm3] = Convert.ToDecimal(dt.Rows[i].ItemArray[3].ToString());
-                rrr[dlm4] = Convert.ToDecimal(dt.Rows[i].ItemArray[4].ToString());
-                rrr[dlm5] = Convert.ToDecimal(dt.Rows[i].ItemArray[5].ToString());
-                rrr[dlm6] = Convert.ToDecimal(dt.Rows[i].ItemArray[6].ToString());
-                DTP.Rows.Add(rrr);
+                dr[dlm11] = getydsl(dr[dlm0].ToString(), productid);
+                dr[dlm2] = Convert.ToDecimal(dt.Rows[i].ItemArray[2].ToString());
+                dr[dlm3] = Convert.ToDecimal(dt.Rows[i].ItemArray[3].ToString());
+                dr[dlm4] = Convert.ToDecimal(dt.Rows[i].ItemArray[4].ToString());
+                dr[dlm5] = Convert.ToDecimal(dt.Rows[i].ItemArray[5].ToString());
+                dr[dlm6] = Convert.ToDecimal(dt.Rows[i].ItemArray[6].ToString());
+                DTP.Rows.Add(dr);
             }
 
             // Rows are marked unchanged so the grid shows them as loaded rather than as new.
@@ -481,9 +477,8 @@ namespace seltanix
                 {
                     // The first selected row is the product shown in the detail grid.
                     int selRow = c1Fg.Selection.r1;
-                    int ii = Convert.ToInt32(selRow.ToString());
-                    cgrowindex = ii;
-                    BindTodg(ii);
+                    cgrowindex = selRow;
+                    BindTodg(selRow);
                 }
             }
 
@@ -741,8 +736,8 @@ namespace seltanix
             this.Name = "formZSOrdersProduct";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "产品订单";
-            this.Load += new System.EventHandler(this.formOrdersModifyFind_Load);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.formOrdersModifyFind_FormClosing);
+            this.Load += new System.EventHandler(this.formZSOrdersProduct_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.formZSOrdersProduct_FormClosing);
             ((System.ComponentModel.ISupportInitialize)(this.dgDetail)).EndInit();
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();
