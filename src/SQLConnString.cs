@@ -38,7 +38,7 @@ namespace seltanix
             {
                 //管理员权限可以操作Master
                 string connstr = MyConnString();
-                connstr = connstr.Split(';')[0].ToString();
+                connstr = connstr.Split(';')[0];
                 connstr += ";Initial Catalog=master;Integrated Security=True;Connect Timeout=120";
                 connstrstr = connstr;
             }
@@ -72,12 +72,12 @@ namespace seltanix
             StreamReader sr;
             String connStr = "";
             sr = new StreamReader(filePath);
-            connStr = sr.ReadToEnd().ToString();
+            connStr = sr.ReadToEnd();
             sr.Close();
             sr.Dispose();
             string[] s = null;
             s = connStr.Split(';');
-            serverNameStr = s[0].ToString();
+            serverNameStr = s[0];
             serverNameStr = serverNameStr.Substring(serverNameStr.LastIndexOf("=") + 1, (serverNameStr.Length - serverNameStr.LastIndexOf("=") - 1));
             return serverNameStr;
         }
@@ -85,26 +85,26 @@ namespace seltanix
         public static void ChangeFileConnString(String AppconfigPath, String serverNameStr)
         {
             //配置文件
-            StreamReader sw = null;
-            String strHTMLString = "";
-            sw = new StreamReader(AppconfigPath);
-            strHTMLString = sw.ReadToEnd();
-            sw.Close();
-            sw.Dispose();
+            StreamReader sr = null;
+            String configText = "";
+            sr = new StreamReader(AppconfigPath);
+            configText = sr.ReadToEnd();
+            sr.Close();
+            sr.Dispose();
 
-            String S1 = "";
-            String S2 = "";
+            String serverPart = "";
+            String restPart = "";
 
             string[] s = null;
-            s = strHTMLString.Split(';');
-            S1 = s[0].ToString();
+            s = configText.Split(';');
+            serverPart = s[0];
 
-            S2 = strHTMLString.Substring(S1.Length);
+            restPart = configText.Substring(serverPart.Length);
             String strInput;
             strInput = "";
-            strInput = S1.Substring(0, S1.LastIndexOf("=") + 1);
+            strInput = serverPart.Substring(0, serverPart.LastIndexOf("=") + 1);
             strInput += serverNameStr;
-            String strZhihaerqi = strInput + S2;
+            String strZhihaerqi = strInput + restPart;
             File.WriteAllText(AppconfigPath, strZhihaerqi, Encoding.Unicode);
         }
 

@@ -51,9 +51,9 @@ namespace seltanix
         {
             SqlConnection ComConn = new SqlConnection();
             ComConn.ConnectionString = SQLConnString.MyConnString();
-            SqlDataAdapter ComCmd = new SqlDataAdapter("select " + FiledName + " from " + tableName + SQL, ComConn);
+            SqlDataAdapter ComAdapter = new SqlDataAdapter("select " + FiledName + " from " + tableName + SQL, ComConn);
             DataSet ds = new DataSet();
-            ComCmd.Fill(ds);
+            ComAdapter.Fill(ds);
             if (ds.Tables[0].Rows.Count < 1)
             {
                 return "";
@@ -111,7 +111,7 @@ namespace seltanix
         {
             SqlConnection ComConn = new SqlConnection();
             SqlCommand ComCmd = new SqlCommand();
-            ComConn.ConnectionString = SQLConnString.MyConnString();;
+            ComConn.ConnectionString = SQLConnString.MyConnString();
             ComCmd.Connection = ComConn;
             ComCmd.CommandType = CommandType.Text;
             ComCmd.CommandText = "Update ComUsers set ComPwd=@NewPwd where ComUserID=@uid and CompanyID="+DefaultCompanyID;
