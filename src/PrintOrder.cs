@@ -20,10 +20,10 @@ namespace seltanix
             }
             Stimulsoft.Report.StiReport myReport = new Stimulsoft.Report.StiReport();
             myReport.Load(reportFile);
-            //订单主表：当前行
+            //订单主表：当前行（含刚写入网格、尚未提交的合计、客户和付款方式）
             DataTable orderTable = ((DataTable)dgMain.DataSource).Clone();
             orderTable.TableName = "YDOrders";
-            orderTable.ImportRow(((DataRowView)dgMain.CurrentRow.DataBoundItem).Row);
+            orderTable.Rows.Add(((DataRowView)dgMain.CurrentRow.DataBoundItem).Row.ItemArray);
             myReport.RegData("YDOrders", orderTable);
             //订单明细
             DataTable detailTable = dgDetail.DataSource as DataTable;

@@ -157,8 +157,13 @@ namespace seltanix.Tests
             Ui.Run(() =>
             {
                 formOrdersModifyFind f = OpenWithOrders("YD20261201080000", "YD20261201090000");
+                //刚修改的数量合计也要打印出来
+                DataGridView dgDetail = Ui.Get<DataGridView>(f, "dgDetail");
+                dgDetail.Rows[0].Cells[4].Value = 10m;
+                Ui.Call(f, "dgDetail_CellEndEdit", dgDetail, new DataGridViewCellEventArgs(4, 0));
                 Ui.Call(f, "tsPrint_Click");
                 Form preview = Ui.OpenForms().Single(p => p.Text.Contains("预订登记表"));
+                Assert.Contains("12.00", Ui.CellTexts(preview));
                 Assert.Contains("YD20261201080000", Ui.CellTexts(preview));
                 Assert.Contains("白菜", Ui.CellTexts(preview));
                 Assert.DoesNotContain("YD20261201090000", Ui.CellTexts(preview));
